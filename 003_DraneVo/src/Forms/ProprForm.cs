@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Threading;
+
+using Implementation = DraneVo.Implementation;
+using SynoTro.Prototype;
+
+using MellaLor;
+using DD = MellaLor.DebugData;
+
+namespace DraneVo.Forms {
+	public partial class ProprForm : Form {
+		Implementation.InterProg inter;
+		TargetDevice device;
+
+		public ProprForm() {
+			InitializeComponent();
+		}
+
+		public void SetInter(Implementation.InterProg inter) { this.inter = inter; }
+		
+		private void ProprForm_Load(object sender, EventArgs e) {	}
+
+		/// <summary>
+		/// Each row's Tag is the source dictionary itself. DiagUpdateAttr finds rows by reference,
+		/// so results must come back in the same instances.
+		/// </summary>
+		void PopulateGrids(List<Dictionary<string,object>> list) {
+			CtrlProprList.Rows.Clear();
+			CtrlCmdList.Rows.Clear();
+			CtrlProprList.RowTemplate.Height = 24;
+			foreach(Dictionary<string,object> p in list) {
+				if(p.ContainsKey("type") && (string)p["type"] == "attr") {
+					int rowi = CtrlProprList.Rows.Add(new DataGridViewRow());
+					DataGridViewRow row = CtrlProprList.Rows[rowi];
+					row.SetValues(p["name"], null, "set", "get");
+					row.Height = 24;
+					row.Tag = p;
+					if(p.ContainsKey("valdef")) {
+						row.Cells["value"].Value = p["valdef"];
+					}
+					// Attributes without "reqset" stay read-only and lose their Set button.
+					if(!p.ContainsKey("reqset"))
+						row.Cells["value"].ReadOnly = true;
+					if(p.ContainsKey("format")) {
+						DataGridViewCellStyle style = new DataGridViewCellStyle();
+						style.Format = p["format"].ToString();
+						row.Cells["value"].Style = style;
+					}
+					if(!p.ContainsKey("reqset")) {
+						row.Cells["set"] = new DataGridViewTextBoxCell();
+						DataGridViewCell btncell = row.Cells["set"];
+						btncell.Value = String.Empty;
+						btncell.ReadOnly = true;
+					}
+				}
+			}
+			foreach(Dictionary<string,object> c in list) {
+				if(c.ContainsKey("type") && (string)c["type"] == "cmd") {
+					int rowi = CtrlCmdList.Rows.Add(new DataGridViewRow());
+					DataGridViewRow row = CtrlCmdList.Rows[rowi];
+					row.SetValues(c["name"]);
+					row.Height = 24;
+					row.Tag = c;
+					// A command without "valdef" gets an empty read-only cell, so it can never be
+					// invoked.
+					if(c.ContainsKey("valdef")) {
+						row.Cells[1].Value = c["valdef"];
+					} else {
+						row.Cells[1].Value = String.Empty;
+						row.Cells[1].ReadOnly = true;
+						row.Cells[1].Style.BackColor = Color.FromKnownColor(KnownColor.Control);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Marks every attribute for "get" and reads them all in one background request. An empty
+		/// grid sends nothing.
+		/// </summary>
+		public void UpdateAllAttrs() {
+			List<Dictionary<string,object>> attrlist = new List<Dictionary<string,object>>();
+			foreach(DataGridViewRow row in CtrlProprList.Rows) {
+				Dictionary<string,object> attr = (Dictionary<string,object>)row.Tag;
+				if((string)attr["type"] == "attr") {
+					attr["transaction"] = "get";
+					attrlist.Add(attr);
+				}
+			}
+			if(attrlist.Count > 0)
+				new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, attrlist))).Start();
+		}
+
+		public void DisplayTarget(TargetDevice device) {
+			// Stored first because the thread started by UpdateAllAttrs reads it.
+			this.device = device;
+			List<Dictionary<string,object>> p = inter.DiagGetTargetAttrs(device.target);
+			PopulateGrids(p);
+			UpdateAllAttrs();
+			ShowDialog();
+		}
+
+		private void CtrlProprList_CellContentClick(object sender, DataGridViewCellEventArgs e) {
+			DataGridView grid = (DataGridView)sender;
+			// Serves both grids, and only button cells in data rows act. The command grid has no
+			// "set"/"get" columns, so its clicks fall through to the invoke branch.
+			if(grid.Columns[e.ColumnIndex] is DataGridViewButtonColumn && e.RowIndex >= 0) {
+				Dictionary<string,object> attr = (Dictionary<string,object>)grid.Rows[e.RowIndex].Tag;
+				int si = 0;
+				object vo = grid.Rows[e.RowIndex].Cells[1].Value;
+				string v = (string)vo;
+				if(grid.Columns[e.ColumnIndex] == grid.Columns["set"]) { //Set
+					// Only Int32 values are sent, as decimal strings. Anything else shows an
+					// error.
+					if(!String.IsNullOrEmpty(v) && Int32.TryParse(v.ToString(), out si)) {
+						attr["transaction"] = "set";
+						attr["value"] = si.ToString();
+						new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, new List<Dictionary<string,object>>{ attr }))).Start();
+					} else
+						MessageBox.Show("Invalid value!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				} else if(grid.Columns[e.ColumnIndex] == grid.Columns["get"]) { //Get
+					attr["transaction"] = "get";
+					new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, new List<Dictionary<string,object>>{ attr }))).Start();
+				} else if((string)attr["type"] == "cmd") {
+					attr["transaction"] = "invoke";
+					if(!String.IsNullOrEmpty(v)) {
+						attr["value"] = v;
+						new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, new List<Dictionary<string,object>>{ attr }))).Start();
+					} else
+						MessageBox.Show("Invalid value!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
+			}
+		}
+
+		public void DiagUpdateAttr(Dictionary<string,object> attr) {
+			DataGridViewRow j = null;
+			foreach(DataGridViewRow r in CtrlProprList.Rows) {
+				if(r.Tag == attr) { j = r; break; }
+			}
+			foreach(DataGridViewRow r in CtrlCmdList.Rows) {
+				if(r.Tag == attr) { j = r; break; }
+			}
+			if(j == null) return;
+
+			DD.Type ctype = (DD.Type)attr["resp"];
+			if(attr["transaction"].ToString() == "get") { //'get' results
+				// Every 'get' result locks the cell first. Only an INT32 result on a settable
+				// attribute unlocks it.
+				j.Cells[1].ReadOnly = true; //Reset this
+				if(ctype == DD.Type.INT32) { //Signed INTEGER
+					j.Cells[1].ReadOnly = !attr.ContainsKey("reqset");
+					j.Cells[1].Value = attr["value"];
+				} else if(ctype == DD.Type.UNSUPPORTED) //Unsupported
+					j.Cells[1].Value = "-unsupported-";
+				else //Failed, probably
+					j.Cells[1].Value = "-failed-";
+			} else if(attr["transaction"].ToString() == "invoke" && !j.Cells[1].ReadOnly) { //'invoke' results
+				// Reached only for commands with an editable parameter cell. "refresh" rereads all
+				// attributes.
+				if(attr.ContainsKey("refresh")) UpdateAllAttrs();
+			}
+		}
+
+		void CtrlBtnClose_Click(object sender, EventArgs e) { }
+	}
+}

@@ -1,0 +1,539 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.IO;
+using MellaLor;
+using System.Security.Cryptography;
+using SynoTro;
+using SynoTro.Prototype;
+using DalviLin.Data;
+using System.Xml.Serialization;
+using DalviLin.Tools;
+using TorlaNo;
+
+namespace DraneVo.Implementation
+{
+    public class InterProg
+    {
+        public delegate string GetDevicePinDelegate();
+        public event GetDevicePinDelegate GetDevicePin;
+
+        private IntercomManager intercom = IntercomManager.Instance();
+        private SerialUpdateManager updater;
+        private IUpdateNotification serialNotif;
+        private Audio audio;
+
+        public MessageInfo DeviceInfo;
+        public Advert DeviceAdvert;
+        public MessageInfo.FirmwareVersion Version;
+        private string aes_passwd = "<AES_PASSWORD>";
+        private string aes_IV = "<AES_IV>";
+
+        public InterProg(IUpdateNotification serialNotif)
+        {
+            this.serialNotif = serialNotif;
+
+            //This operation must be set before others 
+            intercom.GetDevicePin += new IntercomManager.GetDevicePinDelegate(GetDevicePinCallback);
+            intercom.SetNotification(serialNotif);
+
+            updater = new SerialUpdateManager(serialNotif);
+            audio = new Audio();
+        }
+
+        public List<string> EnumComPorts()
+        {
+            return intercom.EnumComDevices();
+        }
+
+        string GetDevicePinCallback()
+        {
+            if (GetDevicePin != null)
+                return GetDevicePin();
+            return null;
+        }
+
+        public bool GetInfo(ref bool supported)
+        {
+            DeviceInfo = intercom.GetInfo();
+            if (DeviceInfo != null)
+            {
+                this.Version = DeviceInfo.Version;
+
+                if (DeviceInfo.KnownVersion == false)
+                {
+                    supported = false;
+                    return true;
+                }
+                supported = true;
+                return true;
+            }
+            return false;
+        }
+
+        public bool HaveAdvert()
+        {
+            return (DeviceInfo != null ? DeviceInfo.HaveAdvert : false);
+        }
+
+        public void UpdateAdvert(bool use_main, bool use_page, string[] advert)
+        {
+            DeviceAdvert = new Advert();
+            DeviceAdvert.UseAddr = use_main;
+            DeviceAdvert.UseAdv = use_page;
+            DeviceAdvert.Rows = new List<string>();
+            DeviceAdvert.Rows = advert.ToList();
+        }
+
+        public bool GetAdvert(ref bool use_main, ref bool use_page, ref string[] advert)
+        {
+            if (intercom.GetAdvert(ref use_main, ref use_page, ref advert))
+            {
+                DeviceAdvert = new Advert();
+                DeviceAdvert.UseAddr = use_main;
+                DeviceAdvert.UseAdv = use_page;
+                DeviceAdvert.Rows = new List<string>();
+                DeviceAdvert.Rows = advert.ToList();
+                return true;
+            }
+            return false;
+        }
+
+        public bool SetAdvert(bool use_main, bool use_page, string[] advert)
+        {
+            DeviceAdvert = new Advert();
+            DeviceAdvert.UseAddr = use_main;
+            DeviceAdvert.UseAdv = use_page;
+            DeviceAdvert.Rows = new List<string>();
+            DeviceAdvert.Rows = advert.ToList();
+            return intercom.SetAdvert(use_main, use_page, advert);
+        }
+
+        public bool Read(out Bloc bloc)
+        {
+            List<Label> labels = intercom.GetLabels();
+            bloc = null;
+            if (labels == null)
+                return false;
+
+            Bloc my_block = new Bloc();
+            my_block.Locs = new List<Locatar>();
+            labels.ForEach(x => { my_block.Locs.Add(new Locatar() { Apt = x.Index, Name = x.Value }); });
+
+            List<Token> tags = intercom.GetTokens();
+            if (tags != null)
+            {
+                
+                my_block.Tokens = new List<TokenId>();
+                tags.ForEach(x => { my_block.Tokens.Add(new TokenId() { Value = x.Value }); });
+                
+            }
+
+            DeviceAdvert = null;
+            if (HaveAdvert())
+            {
+                bool use_addr = false;
+                bool use_adv = false;
+                string[] rows = null;
+                if (intercom.GetAdvert(ref use_addr, ref use_adv, ref rows))
+                {
+                    DeviceAdvert = new Advert();
+                    DeviceAdvert.UseAddr = use_addr;
+                    DeviceAdvert.UseAdv = use_adv;
+                    DeviceAdvert.Rows = new List<string>();
+                    DeviceAdvert.Rows = rows.ToList();
+
+                    my_block.Adv = DeviceAdvert;
+                }
+            }
+            bloc = my_block;
+            return true;
+        }
+
+        public bool Write(Bloc bloc)
+        {
+            if (bloc == null)
+                return false;
+
+            List<Label> labels = new List<Label>();
+            List<Token> tokens = new List<Token>();
+            bloc.Locs.ForEach(x => { labels.Add(new Label() { Index = x.Apt, Value = x.Name }); });
+            bloc.Tokens.ForEach(x => { tokens.Add(new Token() { Value = x.Value }); });
+
+            if (intercom.SetAll(labels, tokens) == false)
+            {
+                return false;
+            }
+
+            if ((bloc.Adv != null) && HaveAdvert())
+            {
+                return intercom.SetAdvert(bloc.Adv.UseAddr, bloc.Adv.UseAdv, bloc.Adv.Rows.ToArray());
+            }
+            return true;
+        }
+
+        public bool Connect(string com, int baud)
+        {
+            if (intercom.Open(com, baud))
+            {
+                return true;
+            }
+            return false;
+        }
+
+        public void Disconnect()
+        {
+            DeviceInfo = null;
+            intercom.Close();
+            updater.Close();
+        }
+
+        public HexUpdate LoadHex(string filename)
+        {
+            HexUpdate hex = new HexUpdate();
+            if (filename.EndsWith(".efw"))
+            {
+                byte[] bytes = File.ReadAllBytes(filename);
+                String data = DecriptData(bytes);
+                if ((string.IsNullOrEmpty(data) == false) && hex.OpenFile(data))
+                {
+                    return hex;
+                }
+            }
+            else if(filename.EndsWith(".hex"))
+                if (hex.OpenFile(filename))
+                {
+                    return hex;
+                }
+            serialNotif.MessageBox(true, "Invalid firmware format.");
+            return null;
+        }
+
+        public bool OpenForUpdate(string com, int baud, string filename, bool encrypted)
+        {
+            intercom.Close();
+            HexUpdate hex = new HexUpdate();
+            if (encrypted)
+            {
+                byte[] bytes = File.ReadAllBytes(filename);
+                String data = DecriptData(bytes);
+                if (string.IsNullOrEmpty(data) == false)
+                {
+                    if (hex.OpenContent(data) == false)
+                    {
+                        serialNotif.MessageBox(true, "Invalid firmware format.");
+                        return false;
+                    }
+                    if (updater.UpdateFirmware(com, baud, hex, intercom.GetUpdateFirmwareMsg()) == false)
+                    {
+                        return false;
+                    }
+                }
+                else
+                {
+                    serialNotif.MessageBox(true, "Invalid firmware format.");
+                    return false;
+                }
+            }
+            else
+            {
+                if (hex.OpenFile(filename) == false)
+                {
+                    serialNotif.MessageBox(true, "Invalid firmware format.");
+                    return false;
+                }
+                if (updater.UpdateFirmware(com, baud, hex, intercom.GetUpdateFirmwareMsg()) == false)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public byte[] EncryptString(string src)
+        {
+            try
+            {
+                using (AesCryptoServiceProvider aes = new AesCryptoServiceProvider())
+                {
+                    aes.Key = ObjectExtension.ToBytes(aes_passwd, 32);
+                    aes.IV = ObjectExtension.ToBytes(aes_IV, 16);
+
+                    // Encrypt the string to an array of bytes.
+                    byte[] encrypted = AES.EncryptStringToBytes_Aes(src, aes.Key, aes.IV);
+                    return encrypted;
+                }
+            }
+            catch(Exception)
+            {
+            }
+            return null;
+        }
+
+        public string DecriptData(byte[] src)
+        {
+            try
+            {
+                using (AesCryptoServiceProvider aes = new AesCryptoServiceProvider())
+                {
+                    aes.Key = ObjectExtension.ToBytes(aes_passwd, 32);
+                    aes.IV = ObjectExtension.ToBytes(aes_IV, 16);
+
+                    // Decrypt the bytes to a string.
+                    string data = AES.DecryptStringFromBytes_Aes(src, aes.Key, aes.IV);
+                    return data;
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return null;
+        }
+
+        public bool SaveAsMss(Bloc bloc, String filename)
+        {
+            byte[] arr = new byte[8192 + 1];
+
+            for (int i = 0; i < arr.Length; i++)
+                arr[i] = 0xff;
+
+            const int total = 4930;
+            int j = total;
+            foreach (TokenId token in bloc.Tokens)
+            {
+                arr[j++] = (byte)(token.Value >> 16);
+                arr[j++] = (byte)(token.Value >> 8);
+                arr[j++] = (byte)(token.Value);
+            }
+
+            for (int i = 0; i < 8192; i++)
+                arr[i] += 0x79;
+
+            try
+            {
+                BinaryWriter bw = new BinaryWriter(File.OpenWrite(filename));
+                byte b = 0x40;
+                bw.Write(b);
+                bw.Write(arr);
+                bw.Flush();
+                bw.Close();
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        public bool SaveToFile(Bloc bloc, string filename)
+        {
+            if (bloc == null)
+            {
+                return false;
+            }
+            if (Path.GetExtension(filename) == ".mss")
+            {
+                return SaveAsMss(bloc, filename);
+            }
+
+            TextWriter writer = null;
+            try
+            {
+                var serializer = new XmlSerializer(typeof(Bloc));
+
+                writer = new StreamWriter(filename);
+                serializer.Serialize(writer, bloc);
+                writer.Close();
+                return true;
+            }
+            catch
+            {
+                if (writer != null)
+                {
+                    writer.Close();
+                }
+                return false;
+            }
+        }
+
+        public bool LoadFromFile(out Bloc bloc, string filename)
+        {
+            TextReader reader = null;
+            XmlSerializer _serializer;
+            if (filename.Contains(".etd"))
+            {
+                try
+                {
+
+                    reader = new StreamReader(filename);
+                    _serializer = new XmlSerializer(typeof(Bloc));
+                    bloc = (Bloc)_serializer.Deserialize(reader);
+                    reader.Close();
+                    DeviceAdvert = bloc.Adv;
+                    return true;
+                }
+                catch
+                {
+                    if (reader != null)
+                    {
+                        reader.Close();
+                    }
+                    bloc = null;
+                    return false;
+                }
+            }
+
+            if (filename.Contains(".mss"))
+            {
+                return LoadMssFile(out bloc, filename);
+            }
+
+            bloc = null;
+            return false;
+        }
+
+        public bool LoadMssFile(out Bloc bloc, string filename)
+        {
+            try
+            {
+                byte[] arr = File.ReadAllBytes(filename);
+                MemoryStream MyMemoryStream = new MemoryStream(arr);
+                if (MyMemoryStream.Length < 196)
+                    throw new Exception();
+
+                bloc = new Bloc();
+                bloc.Locs = new List<Locatar>();
+                bloc.Tokens = new List<TokenId>();
+
+                int del_len = 5; //delta for file header
+                int len = 35;
+                long ln = MyMemoryStream.Length;
+                const int blc_len = 32;
+                do
+                {
+                    for (int i = len; i < ln - del_len; i++)
+                    {
+                        arr[i + del_len - 3] = arr[i + del_len - 1];
+                        arr[i + del_len - 2] = arr[i + del_len];
+                    }
+                    len += blc_len;
+                } while (len < ln);
+
+                if (arr[1] == 0xF2)
+                {
+                    int imax = arr[del_len + 4];
+                    if (imax != 0)
+                        imax++;
+                    byte[] s = new byte[16];
+                    len = 0x140;
+                    len += del_len;
+                    for (int i = 1; i <= imax; i++)
+                    {
+                        int k = (arr[len++] << 8) + arr[len++];
+                        for (int j = 0; j < 16; j++)
+                        {
+                            s[j] = arr[len++];
+                        }
+                        string der = ObjectExtension.Utf8Encoding.GetString(s);
+                        int index2 = der.IndexOf('\0');
+                        if (index2 >= 0)
+                        {
+                            der = der.Substring(0, index2);
+                        }
+                        string smallder = der.Substring(0, 12);
+
+                        index2 = (smallder[smallder.Length - 1] == ' ') ? smallder.Length - 1 : -1;
+                        for (; index2 >= 0; index2--)
+                        {
+                            if (smallder[index2 - 1] != ' ')
+                            {
+                                break;
+                            }
+                        }
+                        if (index2 >= 0)
+                            smallder = der.Substring(0, index2);
+
+                        bloc.Locs.Add(new Locatar() { Apt = (ushort)k, Name = smallder.Substring(0) });
+                    }
+                }
+
+                len = 0x1340;
+                len += del_len;
+                int ln1 = arr[len++];
+                ln1 += (arr[len++] << 8);
+                ln1 = (ln1 - 4930) / 3;
+                if (ln1 > 1000)
+                    ln1 = 0;
+                for (int i = 1; i <= ln1; i++)
+                {
+                    TokenId tag = new TokenId();
+                    int asc = arr[len++] << 16;
+                    asc += arr[len++] << 8;
+                    asc += arr[len++];
+                    tag.Value = (uint)asc;
+
+                    bloc.Tokens.Add(tag);
+                }
+            }
+            catch (Exception)
+            {
+                bloc = null;
+                return false;
+            }
+            return true;
+        }
+
+        public string AudioInfo(string path)
+        {
+            return audio.GetInfo(path);
+        }
+
+        public bool Compile(List<AudioEntry> list, ref string error, ref string eai_file)
+        {
+            return audio.Compile(list, out error, out eai_file);
+        }
+
+        public bool SendAudioImage(string file, ref string error)
+        {
+            if(intercom.WriteExternalMemory(file, out error))
+                return true;
+            return false;
+        }
+
+        internal void CancelUpdate()
+        {
+            updater.Close();
+        }
+
+        public void DiagPingAll(Dictionary<int, KeyValuePair<int, int>> list)
+        {
+            intercom.DiagPingAll(list);
+        }
+
+        public void DiagUpdateFirmware(List<TargetDevice> list, HexUpdate hex)
+        {
+            intercom.DiagUpdateFirmware(list, hex);
+        }
+
+        public void DiagTargetCtrl(TargetDevice.Command cmd, List<TargetDevice> list)
+        {
+            intercom.DiagTargetCtrl(cmd, list);
+        }
+
+        public void DiagTargetAttrs(TargetDevice device, List<Dictionary<string, Object>> attrs)
+        {
+            intercom.DiagDeviceRequestList(device, attrs);
+        }
+
+        public void DiagCancelOperation()
+        {
+            intercom.DiagCancelOperation();
+        }
+
+        public List<Dictionary<string, Object>> DiagGetTargetAttrs(TargetDevice.Target target)
+        {
+            return intercom.DiagGetTargetAttrs(target);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Network
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class DeviceInfo
+    {
+    }
+}
