@@ -107,6 +107,8 @@ namespace MellaLor
             kDebugTypeSet = 4,
             kDebugTypeInvoke = 5,
             kDebugTypeUnsupported = 7,
+            INT32 = kDebugTypeAck,
+            UNSUPPORTED = kDebugTypeUnsupported,
         };
 
         public enum Ctrl : byte

@@ -321,7 +321,7 @@ namespace MellaLor
 
         ////////////////////////////////////////////////////////////////////////
         /// Sends a message, waits for a reply and returns it.
-        protected MessageHeader SendMessageAndWaitReply(MessageHeader msg, MessageType replyType = MessageType.Ack, uint timeout = FastCmdTimeout)
+        protected MessageHeader SendMessageAndWaitReply(MessageHeader msg, MessageType replyType = MessageType.AnyOrInvalid, uint timeout = FastCmdTimeout)
         {
             lock (sendLock)
             {

@@ -16,7 +16,8 @@ namespace MellaLor
       Ack,
       Nack,
       RawCan,
-      FlashSector
+      FlashSector,
+      kDiagTypeDebugFlash = RawCan
     };
 
     public DiagType type = DiagType.RawCan;

@@ -121,7 +121,7 @@ namespace DraneVo.Implementation
             my_block.Locs = new List<Locatar>();
             labels.ForEach(x => { my_block.Locs.Add(new Locatar() { Apt = x.Index, Name = x.Value }); });
 
-            List<Token> tags = intercom.GetTokens();
+            List<MellaLor.Token> tags = intercom.GetTokens();
             if (tags != null)
             {
                 
@@ -157,9 +157,9 @@ namespace DraneVo.Implementation
                 return false;
 
             List<Label> labels = new List<Label>();
-            List<Token> tokens = new List<Token>();
+            List<MellaLor.Token> tokens = new List<MellaLor.Token>();
             bloc.Locs.ForEach(x => { labels.Add(new Label() { Index = x.Apt, Value = x.Name }); });
-            bloc.Tokens.ForEach(x => { tokens.Add(new Token() { Value = x.Value }); });
+            bloc.Tokens.ForEach(x => { tokens.Add(new MellaLor.Token() { Value = x.Value }); });
 
             if (intercom.SetAll(labels, tokens) == false)
             {
@@ -196,7 +196,7 @@ namespace DraneVo.Implementation
             {
                 byte[] bytes = File.ReadAllBytes(filename);
                 String data = DecriptData(bytes);
-                if ((string.IsNullOrEmpty(data) == false) && hex.OpenFile(data))
+                if ((string.IsNullOrEmpty(data) == false) && hex.OpenContent(data))
                 {
                     return hex;
                 }
@@ -491,12 +491,12 @@ namespace DraneVo.Implementation
 
         public bool Compile(List<AudioEntry> list, ref string error, ref string eai_file)
         {
-            return audio.Compile(list, out error, out eai_file);
+            return audio.Compile(list, ref error, ref eai_file);
         }
 
         public bool SendAudioImage(string file, ref string error)
         {
-            if(intercom.WriteExternalMemory(file, out error))
+            if(intercom.WriteExternalMemory(file, ref error))
                 return true;
             return false;
         }

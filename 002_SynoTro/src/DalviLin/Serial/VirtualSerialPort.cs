@@ -12,6 +12,8 @@ namespace DalviLin.Serial
         public VirtualSerialPort()
         {
             port.BaudRate = 115200;
+            // Under Mono, Close() does not end a Read that has no timeout.
+            port.ReadTimeout = 200;
         }
         /// <summary>
         /// A null or empty name reopens the port with its current name. Any open connection is

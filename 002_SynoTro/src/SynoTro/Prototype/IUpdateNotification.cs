@@ -12,7 +12,7 @@ namespace SynoTro.Prototype
         /// The progress position is reported against max, and text describes the current step.
         /// </summary>
         void SetProgress(int max, int pos, string text);
-        void StopOperation(string message, bool error);
+        void StopOperation(string message, bool error = false);
 
         void SetDeviceInfo(DeviceInfoType info);
 
