@@ -55,6 +55,9 @@ namespace DraneVo.Forms {
 						DataGridViewCell btncell = row.Cells["set"];
 						btncell.Value = String.Empty;
 						btncell.ReadOnly = true;
+						// Mono's cell setter inserts instead of replacing: drop the button it pushed aside.
+						if(row.Cells.Count > CtrlProprList.ColumnCount)
+							row.Cells.RemoveAt(btncell.ColumnIndex + 1);
 					}
 				}
 			}
@@ -113,7 +116,7 @@ namespace DraneVo.Forms {
 				int si = 0;
 				object vo = grid.Rows[e.RowIndex].Cells[1].Value;
 				string v = (string)vo;
-				if(grid.Columns[e.ColumnIndex] == grid.Columns["set"]) { //Set
+				if(grid.Columns[e.ColumnIndex] == grid.Columns["Set"]) { //Set
 					// Only Int32 values are sent, as decimal strings. Anything else shows an
 					// error.
 					if(!String.IsNullOrEmpty(v) && Int32.TryParse(v.ToString(), out si)) {
@@ -122,7 +125,7 @@ namespace DraneVo.Forms {
 						new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, new List<Dictionary<string,object>>{ attr }))).Start();
 					} else
 						MessageBox.Show("Invalid value!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				} else if(grid.Columns[e.ColumnIndex] == grid.Columns["get"]) { //Get
+				} else if(grid.Columns[e.ColumnIndex] == grid.Columns["Get"]) { //Get
 					attr["transaction"] = "get";
 					new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, new List<Dictionary<string,object>>{ attr }))).Start();
 				} else if((string)attr["type"] == "cmd") {
