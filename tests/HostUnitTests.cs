@@ -27,7 +27,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ConnectReadsInfo()
+        public void ConnectReadsInfoAndReconnects()
         {
             using (var cable = new Cable())
             {
@@ -36,6 +36,9 @@ namespace Tests
                 Assert.Equal("Stand-in host", inter.DeviceInfo.Device);
                 Assert.Equal("Simulated unit on the virtual cable", inter.DeviceInfo.Description);
                 Assert.True(inter.HaveAdvert());
+                // Disconnect must not wait on the port's reader; a second Connect works.
+                Assert.True(System.Threading.Tasks.Task.Run(() => inter.Disconnect()).Wait(3000));
+                Assert.True(Connect(cable));
             }
         }
 

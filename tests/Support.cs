@@ -107,8 +107,8 @@ namespace Tests
 
         public void Dispose()
         {
-            Shared.Inter.Disconnect();
             procs.ForEach(p => { try { p.Kill(); } catch (Exception) { } });
+            Shared.Inter.Disconnect();
         }
     }
 }
