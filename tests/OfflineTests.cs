@@ -101,6 +101,17 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ChecksumsAreTheStandardOnes()
+        {
+            // The unit checks these on every frame: CRC-8 (0x07), CRC-8/MAXIM and CRC-16/CCITT-FALSE.
+            byte[] check = "123456789".ToBytes();
+            Assert.Equal(0xF4, check.Crc8t(9));
+            Assert.Equal(0xA1, check.Crc8(9));
+            Assert.Equal(0x29B1, check.Crc16(9));
+            Assert.Equal(0x29B1, new byte[] { 0 }.Concat(check).ToArray().Crc16(1, 9));
+        }
+
         [Theory]
         [InlineData(";PIC99X99", ":0400800001020304F2")]
         [InlineData(";PIC18F46K22", ":0400800001020304F")]
