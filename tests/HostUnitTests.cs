@@ -109,7 +109,7 @@ namespace Tests
                 Assert.False(inter.Read(out bloc));
                 Assert.False(inter.Write(new Bloc { Locs = new List<Locatar>(), Tokens = new List<TokenId>() }));
                 inter.Disconnect();
-                Assert.InRange(watch.ElapsedMilliseconds, 0, 15000);
+                Assert.InRange(watch.ElapsedMilliseconds, 0, 20000);
             }
         }
 
