@@ -99,6 +99,8 @@ namespace Tests
                 Assert.Equal(0x80, hex.Code.StartAddr);
                 Assert.Equal(code, hex.Code.Flash.Skip(0x80).Take(100));
             }
+            File.WriteAllText(Path.Combine(dir, "hwid.hex"), text.Replace(";AppId: 0x0101", ";HwId: 0x1101"));
+            Assert.Equal(0x1101, inter.LoadHex(Path.Combine(dir, "hwid.hex")).HwId);
         }
 
         [Fact]
@@ -116,6 +118,7 @@ namespace Tests
         [InlineData(";PIC99X99", ":0400800001020304F2")]
         [InlineData(";PIC18F46K22", ":0400800001020304F")]
         [InlineData(";PIC18F46K22", ":0800800001020304F2")]
+        [InlineData(";Date: \"05-Mar-2019\"\n;PIC18F46K22", ":0400800001020304F2")]
         public void BadFirmwareRefused(string device, string record)
         {
             string file = Path.Combine(dir, "bad.hex");

@@ -152,7 +152,7 @@ namespace SynoTro
             if (data.Length < 10) return DateTime.MinValue;
             int day = ((data[0] - '0') * 10) + (data[1] - '0');
             // 15 is not a valid month, so an unmatched name makes the DateTime constructor throw
-            // instead of yielding a wrong date.
+            // instead of yielding a wrong date; OpenHex then rejects the file.
             int month = 15; // out of range trick
             switch (data[3])
             {
@@ -237,11 +237,9 @@ namespace SynoTro
                 {
                     HwId = Convert.ToUInt16(line.Substring(10), 16);
                 }
-                // This skips 10 characters after the 9-character prefix, so the first hex digit is
-                // dropped.
                 if (string.Compare(line, 0, ";HwId: 0x", 0, 9) == 0)
                 {
-                    HwId = Convert.ToUInt16(line.Substring(10), 16);
+                    HwId = Convert.ToUInt16(line.Substring(9), 16);
                 }
                 if (string.Compare(line, 0, ";ChipSize: ", 0, 11) == 0)
                 {
@@ -260,7 +258,14 @@ namespace SynoTro
             if (pic == null) return false;
             // check for unknown (NULL) HwId
             if (HwId == 0) return false;
-            Date = GetDate(date_str);
+            try
+            {
+                Date = GetDate(date_str);
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                return false;
+            }
             // process all hex lines
             foreach (string line in lines)
             {
