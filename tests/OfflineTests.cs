@@ -52,6 +52,14 @@ namespace Tests
             Assert.Equal(8194, data.Length);
             Assert.Equal(0x40, data[0]);
             Assert.Equal(new byte[] { 0x12 + 0x79, 0x34 + 0x79, 0x56 + 0x79, 0x79, 0x79, 42 + 0x79, 0x78 }, data.Skip(1 + 4930).Take(7));
+
+            // Saved over a longer file, and loaded back with its labels, whose names are short.
+            File.WriteAllBytes(file, new byte[9000]);
+            Assert.True(inter.SaveToFile(Sample(), file));
+            Bloc bloc;
+            Assert.True(inter.LoadFromFile(out bloc, file));
+            Assert.Equal(new[] { "1 Smith", "12 Brown" }, bloc.Locs.Select(l => l.Apt + " " + l.Name));
+            Assert.Equal(new uint[] { 0x123456, 42 }, bloc.Tokens.Select(t => t.Value));
         }
 
         [Fact]

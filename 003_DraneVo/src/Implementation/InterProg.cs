@@ -298,6 +298,18 @@ namespace DraneVo.Implementation
             for (int i = 0; i < arr.Length; i++)
                 arr[i] = 0xff;
 
+            // Labels as LoadMssFile reads them: the last index at 4, then from 0x140 an index (high
+            // byte first) and a 16-byte name each, up to where the tokens begin.
+            int labels = Math.Min(bloc.Locs.Count, 256);
+            arr[4] = (byte)(labels > 0 ? labels - 1 : 0);
+            for (int i = 0; i < labels; i++)
+            {
+                int at = 0x140 + 18 * i;
+                arr[at] = (byte)(bloc.Locs[i].Apt >> 8);
+                arr[at + 1] = (byte)bloc.Locs[i].Apt;
+                ObjectExtension.ToBytes(bloc.Locs[i].Name, 16).CopyTo(arr, at + 2);
+            }
+
             const int total = 4930;
             int j = total;
             foreach (TokenId token in bloc.Tokens)
@@ -306,18 +318,23 @@ namespace DraneVo.Implementation
                 arr[j++] = (byte)(token.Value >> 8);
                 arr[j++] = (byte)(token.Value);
             }
+            // The end of the tokens, low byte first, just before them.
+            arr[total - 2] = (byte)j;
+            arr[total - 1] = (byte)(j >> 8);
 
             for (int i = 0; i < 8192; i++)
                 arr[i] += 0x79;
 
             try
             {
-                BinaryWriter bw = new BinaryWriter(File.OpenWrite(filename));
-                byte b = 0x40;
-                bw.Write(b);
-                bw.Write(arr);
-                bw.Flush();
-                bw.Close();
+                using (BinaryWriter bw = new BinaryWriter(File.Create(filename)))
+                {
+                    byte b = 0x40;
+                    bw.Write(b);
+                    bw.Write(arr);
+                    bw.Flush();
+                    bw.Close();
+                }
                 return true;
             }
             catch
@@ -398,6 +415,18 @@ namespace DraneVo.Implementation
             try
             {
                 byte[] arr = File.ReadAllBytes(filename);
+                // The layout SaveAsMss writes (0x40, then the block with 0x79 added to each byte)
+                // becomes the block after a 5-byte header, with labels, that the rest reads; it
+                // has no gap bytes to drop.
+                bool saved = arr.Length == 8194 && arr[0] == 0x40;
+                if (saved)
+                {
+                    byte[] block = new byte[5 + 8192];
+                    block[1] = 0xF2;
+                    for (int i = 0; i < 8192; i++)
+                        block[5 + i] = (byte)(arr[1 + i] - 0x79);
+                    arr = block;
+                }
                 MemoryStream MyMemoryStream = new MemoryStream(arr);
                 if (MyMemoryStream.Length < 196)
                     throw new Exception();
@@ -412,7 +441,7 @@ namespace DraneVo.Implementation
                 const int blc_len = 32;
                 do
                 {
-                    for (int i = len; i < ln - del_len; i++)
+                    for (int i = len; !saved && i < ln - del_len; i++)
                     {
                         arr[i + del_len - 3] = arr[i + del_len - 1];
                         arr[i + del_len - 2] = arr[i + del_len];
@@ -441,10 +470,10 @@ namespace DraneVo.Implementation
                         {
                             der = der.Substring(0, index2);
                         }
-                        string smallder = der.Substring(0, 12);
+                        string smallder = der.Substring(0, Math.Min(12, der.Length));
 
-                        index2 = (smallder[smallder.Length - 1] == ' ') ? smallder.Length - 1 : -1;
-                        for (; index2 >= 0; index2--)
+                        index2 = (smallder.Length > 0 && smallder[smallder.Length - 1] == ' ') ? smallder.Length - 1 : -1;
+                        for (; index2 > 0; index2--)
                         {
                             if (smallder[index2 - 1] != ' ')
                             {
