@@ -15,6 +15,8 @@ namespace DraneVo.Forms {
 	public partial class ProprForm : Form {
 		Implementation.InterProg inter;
 		TargetDevice device;
+		// The last request thread; the attribute dictionaries are its own until it ends.
+		Thread worker;
 
 		public ProprForm() {
 			InitializeComponent();
@@ -95,7 +97,7 @@ namespace DraneVo.Forms {
 				}
 			}
 			if(attrlist.Count > 0)
-				new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, attrlist))).Start();
+				(worker = new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, attrlist)))).Start();
 		}
 
 		public void DisplayTarget(TargetDevice device) {
@@ -112,6 +114,9 @@ namespace DraneVo.Forms {
 			// Serves both grids, and only button cells in data rows act. The command grid has no
 			// "set"/"get" columns, so its clicks fall through to the invoke branch.
 			if(grid.Columns[e.ColumnIndex] is DataGridViewButtonColumn && e.RowIndex >= 0) {
+				// A click while a request still reads the dictionaries is ignored.
+				if(worker != null && worker.IsAlive)
+					return;
 				Dictionary<string,object> attr = (Dictionary<string,object>)grid.Rows[e.RowIndex].Tag;
 				int si = 0;
 				object vo = grid.Rows[e.RowIndex].Cells[1].Value;
@@ -122,17 +127,17 @@ namespace DraneVo.Forms {
 					if(!String.IsNullOrEmpty(v) && Int32.TryParse(v.ToString(), out si)) {
 						attr["transaction"] = "set";
 						attr["value"] = si.ToString();
-						new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, new List<Dictionary<string,object>>{ attr }))).Start();
+						(worker = new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, new List<Dictionary<string,object>>{ attr })))).Start();
 					} else
 						MessageBox.Show("Invalid value!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				} else if(grid.Columns[e.ColumnIndex] == grid.Columns["Get"]) { //Get
 					attr["transaction"] = "get";
-					new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, new List<Dictionary<string,object>>{ attr }))).Start();
+					(worker = new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, new List<Dictionary<string,object>>{ attr })))).Start();
 				} else if((string)attr["type"] == "cmd") {
 					attr["transaction"] = "invoke";
 					if(!String.IsNullOrEmpty(v)) {
 						attr["value"] = v;
-						new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, new List<Dictionary<string,object>>{ attr }))).Start();
+						(worker = new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, new List<Dictionary<string,object>>{ attr })))).Start();
 					} else
 						MessageBox.Show("Invalid value!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}

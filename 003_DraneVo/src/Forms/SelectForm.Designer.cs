@@ -247,6 +247,11 @@ namespace DraneVo.Forms
             0,
             0,
             0});
+            this.CtrlNumVsbStop.Minimum = new decimal(new int[] {
+            1,
+            0,
+            0,
+            0});
             this.CtrlNumVsbStop.Name = "CtrlNumVsbStop";
             this.CtrlNumVsbStop.Size = new System.Drawing.Size(44, 20);
             this.CtrlNumVsbStop.TabIndex = 11;
