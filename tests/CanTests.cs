@@ -61,6 +61,13 @@ namespace Tests
             Assert.Equal(Status.kStatusChecksumInvalid, panels[1].status);
             Assert.Equal("Not all devices were successfully updated.", Shared.Notes.Messages.Last());
             Assert.True(Shared.Notes.UpdateSuccess);
+
+            // The terminal refuses an image for another hw id: the update ends as failed.
+            var terminal = Scan()[2];
+            Shared.Notes.Clear();
+            inter.DiagUpdateFirmware(new List<TargetDevice> { panels[0], terminal }, hex);
+            Assert.Equal("terminal 3 is not responding for update...", Shared.Notes.Messages.Last());
+            Assert.False(Shared.Notes.UpdateSuccess);
         }
 
         [Fact]

@@ -93,6 +93,10 @@ namespace Tests
                 Assert.True(main);
                 Assert.False(page);
                 Assert.Equal(rows, read);
+                // Fewer lines than the unit keeps: the rest go out empty.
+                Assert.True(inter.SetAdvert(false, true, new[] { "Main st 1", "Block B" }));
+                Assert.True(inter.GetAdvert(ref main, ref page, ref read));
+                Assert.Equal(new[] { "Main st 1", "Block B", "", "", "", "" }, read);
             }
         }
 

@@ -216,7 +216,7 @@ namespace MellaLor
 				new Dictionary<string, object>(){ {"name", "enter_pin"}, {"type", "cmd"}, {"reqtype", Type.kDebugTypeInvoke}, {"reqctrl",Ctrl.kDebugCtrlExtended}, {"reqctrlex", 21}, {"valdef", "0000"}, {"valtype", typeof(char[])}, {"value", 0}, {"refresh", null}, {"resptype", Type.kDebugTypeInvalid}},
 				new Dictionary<string, object>(){ {"name", "dial_to"}, {"type", "cmd"}, {"reqtype", Type.kDebugTypeInvoke}, {"reqctrl",Ctrl.kDebugCtrlExtended}, {"reqctrlex", 22}, {"valdef", "1"}, {"valtype", typeof(UInt16)}, {"value", (UInt16)1}},
 				new Dictionary<string, object>(){ {"name", "answer"}, {"type", "cmd"}, {"reqctrl",Ctrl.kDebugCtrlExtended}, {"reqtype",Type.kDebugTypeInvoke}, {"reqctrlex", 23}},
-				new Dictionary<string, object>(){ {"name", "cancel"}, {"type", "cmd"}, {"reqctrl",Ctrl.kDebugCtrlPing}, {"reqtype",Type.kDebugTypeInvoke}, {"reqctrlex", 24}},
+				new Dictionary<string, object>(){ {"name", "cancel"}, {"type", "cmd"}, {"reqctrl",Ctrl.kDebugCtrlExtended}, {"reqtype",Type.kDebugTypeInvoke}, {"reqctrlex", 24}},
 				new Dictionary<string, object>(){ {"name", "identify"}, {"type", "cmd"}, {"reqctrl",Ctrl.kDebugCtrlIdentify}, {"reqtype",Type.kDebugTypeInvoke}},
 			},
 			// Volume

@@ -778,8 +778,9 @@ namespace MellaLor
                 }
 
                 // A device that refuses the update ends the run after the others may already be in
-                // flashing state. DiagStopUpdate is not called on this path.
+                // flashing state.
                 serialNotification.StopOperation(TargetDevice.GetTargetStr(device.target) + " " + device.addr + " is not responding for update...", true);
+                serialNotification.DiagStopUpdate(false);
 
                 return;
             }

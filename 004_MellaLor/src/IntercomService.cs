@@ -43,8 +43,8 @@ namespace MellaLor
 		/// Constructor for the real service connected to an actual Sat COM port.
 		protected bool InitEngine(string com, int baud)
 		{
-			if (serialPort.IsOpen()) 
-				serialPort.Close();
+			// Stops the reader of an earlier InitEngine, which would otherwise reopen the port.
+			CloseEngine();
 
 			VirtualSerialPort.SerialConfig portCfg = new VirtualSerialPort.SerialConfig()
 			{
@@ -57,7 +57,7 @@ namespace MellaLor
 
 			// Create a background reading thread
 			closing = false;
-			readthrd = new Thread(ThreadRead);
+			readthrd = new Thread(ThreadRead) { IsBackground = true };
 			readthrd.Start();
 
 			return true;

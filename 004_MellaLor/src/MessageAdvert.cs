@@ -46,11 +46,12 @@ namespace MellaLor
 
       Mstream.Add((byte)(UseAdvertMain ? 1 : 0));
       Mstream.Add((byte)(UseAdvertPage ? 1 : 0));
-      // With no lines set, all six entries are null and each is passed as null to ToBytes.
+      // With no lines set, all six entries are null and each is passed as null to ToBytes; so is
+      // each line past the end of a shorter array.
       if (Advert == null)
         Advert = new string[AdvertLinesCount];
       for (int i = 0; i < AdvertLinesCount; i++)
-        Mstream.Add(Advert[i].ToBytes(AdvertLineSize));
+        Mstream.Add((i < Advert.Length ? Advert[i] : null).ToBytes(AdvertLineSize));
     }
     #endregion
   }

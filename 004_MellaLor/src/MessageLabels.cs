@@ -25,8 +25,8 @@ namespace MellaLor
     public UInt16 Count
     {
       get { return (UInt16)(Labels != null ? Labels.Count : 0); }
-      // Assigning Count calls the setter again, so it recurses without end.
-      set { Count = value; }
+      // The count always comes from the list, so an assigned value is ignored.
+      set { }
     }
 
     public void Add(Label label)
