@@ -62,7 +62,7 @@ namespace SynoTro
 
                 if (msg_ack.Type != MessageType.Info)
                 {
-                    Trace.TraceError("Connect: device returned with invalid message type (" + msg_ack.Type.GetType() + "). Ignoring.");
+                    Trace.TraceError("Connect: device returned with invalid message type (" + msg_ack.Type + "). Ignoring.");
                     Thread.Sleep(50);
                     continue;
                 }
@@ -142,8 +142,8 @@ namespace SynoTro
             }
             else if(msg_code_reply.Type != MessageType.Ack)
             {
-                Trace.TraceError("UpdateFirmware: device returned with invalid message type (" + msg_code_reply.Type.GetType() + "). Firmware update failed.");
-                serialNotification.StopOperation("Device returned with invalid message type (" + msg_code_reply.Type.GetType() + "). Firmware update failed.", true);
+                Trace.TraceError("UpdateFirmware: device returned with invalid message type (" + msg_code_reply.Type + "). Firmware update failed.");
+                serialNotification.StopOperation("Device returned with invalid message type (" + msg_code_reply.Type + "). Firmware update failed.", true);
                 retVal = false;
             }
 
@@ -195,8 +195,8 @@ namespace SynoTro
 
                 if(msg_data_reply.Type != MessageType.Ack)
                 {
-                    Trace.TraceError("UpdateFirmware: device returned with invalid message type (" + msg_data_reply.Type.GetType() + "). Firmware update failed.");
-                    serialNotification.StopOperation("Device returned with invalid message type (" + msg_data_reply.Type.GetType() + "). Firmware update failed.", true);
+                    Trace.TraceError("UpdateFirmware: device returned with invalid message type (" + msg_data_reply.Type + "). Firmware update failed.");
+                    serialNotification.StopOperation("Device returned with invalid message type (" + msg_data_reply.Type + "). Firmware update failed.", true);
                     retVal = false;
                     break;
                 }
@@ -224,8 +224,8 @@ namespace SynoTro
                 }
                 else if (msg_jump_reply.Type != MessageType.Ack)
                 {
-                    Trace.TraceError("UpdateFirmware: device returned with invalid message type (" + msg_jump_reply.Type.GetType() + "). Firmware update failed.");
-                    serialNotification.StopOperation("Device returned with invalid message type (" + msg_jump_reply.Type.GetType() + "). Firmware update failed.", true);
+                    Trace.TraceError("UpdateFirmware: device returned with invalid message type (" + msg_jump_reply.Type + "). Firmware update failed.");
+                    serialNotification.StopOperation("Device returned with invalid message type (" + msg_jump_reply.Type + "). Firmware update failed.", true);
                     retVal = false;
                 }
 

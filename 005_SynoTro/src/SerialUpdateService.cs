@@ -56,11 +56,12 @@ namespace SynoTro
         }
 
         /// <summary>
-        /// Reopens the port with the given baud rate and starts a new reader thread; returns false
-        /// without starting the thread if the port cannot be opened.
+        /// Stops the engine if it runs, reopens the port with the given baud rate and starts a new
+        /// reader thread; returns false without starting the thread if the port cannot be opened.
         /// </summary>
         protected bool InitEngine(string com, int baud)
         {
+            CloseEngine();
             closing = false;
             if (serialPort.IsOpen())
             {
@@ -78,7 +79,7 @@ namespace SynoTro
                 return false;
             }
 
-            readthrd = new Thread(ThreadRead);
+            readthrd = new Thread(ThreadRead) { IsBackground = true };
             readthrd.Start();
             return true;
         }
