@@ -45,13 +45,14 @@ namespace Network
             Mstream.Add((byte)(UseAdvertMain ? 1 : 0));
             Mstream.Add((byte)(UseAdvertPage ? 1 : 0));
 
-            // A null array is replaced before writing so every line slot is still emitted.
+            // A null array is replaced before writing so every line slot is still emitted; a line
+            // past the end of a shorter array goes out empty.
             if (Advert == null)
                 Advert = new string[AdvertLinesCount];
 
             for (var ix = 0; ix < AdvertLinesCount; ++ix)
             {
-                Mstream.Add(Advert[ix].ToBytes(AdvertLineSize));
+                Mstream.Add((ix < Advert.Length ? Advert[ix] : null).ToBytes(AdvertLineSize));
             }
         }
     }

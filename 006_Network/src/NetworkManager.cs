@@ -28,7 +28,7 @@ namespace Network
             msgTypes.Add(MessageType.Labels, typeof(MessageLabels));
             msgTypes.Add(MessageType.Tokens, typeof(MessageTokens));
             msgTypes.Add(MessageType.Advert, typeof(MessageAdvert));
-            msgTypes.Add(MessageType.SaveCfgDone, typeof(MessageHeader));
+            msgTypes.Add(MessageType.PinReq, typeof(MessageHeader));
         }
 
         public List<string> EnumDevices()
@@ -262,7 +262,7 @@ namespace Network
         public bool SetAll(List<Label> labels, List<Token> tokens)
         {
             // Clear existing setup
-            var msg = new MessageHeader(MessageType.ClearAllSetup);
+            var msg = new MessageHeader(MessageType.Clear);
 
             // The existing setup is cleared before any upload; a failure later leaves the device
             // partly written.

@@ -45,10 +45,9 @@ namespace Network
 
         protected bool InitEngine(string com, int baud)
         {
-            if (serialPort.IsOpen())
-            {
-                serialPort.Close();
-            }
+            // Stops and joins the reader of an earlier InitEngine, which would otherwise reopen the
+            // port.
+            CloseEngine();
 
             var cfg = new VirtualSerialPort.SerialConfig() { Baud = baud };
             serialPort.SetConfig(cfg);
@@ -62,7 +61,7 @@ namespace Network
             // would exit straight away.
             closing = false;
 
-            readthrd = new Thread(ThreadRead);
+            readthrd = new Thread(ThreadRead) { IsBackground = true };
             readthrd.Start();
 
             return true;

@@ -168,6 +168,7 @@ namespace Network
             port.StopBits = config.StopBits;
             port.Parity = config.Parity;
             port.Handshake = config.Handshake;
+            port.ReadTimeout = config.ReadTimeout;
             // DTR is always turned off, whatever the config says.
             port.DtrEnable = false;
         }
@@ -180,8 +181,8 @@ namespace Network
             public Parity Parity { get; set; }
             public Handshake Handshake { get; set; }
             /// <summary>
-            /// Latency, WriteTimeout and ReadTimeout are stored but SetConfig never applies them to
-            /// the port.
+            /// SetConfig applies ReadTimeout; Latency and WriteTimeout are stored but never applied
+            /// to the port.
             /// </summary>
             public byte Latency { get; set; }
             public int WriteTimeout { get; set; }
