@@ -161,6 +161,14 @@ namespace Tests
             Assert.Equal(pcm8, img.Skip(4096).Take(pcm8.Length));
             Assert.InRange(count2, 7900, 8100);
             Assert.Equal(4096 + pcm8.Length + count2, img.Length);
+
+            // An unreadable file is reported, and the image it stopped is not left open.
+            string bad = Path.Combine(dir, "bad.wav");
+            File.WriteAllText(bad, "not audio");
+            list.Add(new AudioEntry { path = bad, index = 2, type = 5, typeStr = "Ring" });
+            Assert.False(inter.Compile(list, ref error, ref eai));
+            Assert.Equal("Cannot convert '" + bad + "'", error);
+            File.Open(eai, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
 
         /// <summary>

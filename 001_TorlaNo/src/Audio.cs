@@ -138,26 +138,31 @@ namespace TorlaNo
                 }
 
                 // This runs whenever the input was not already 16 kHz 8-bit mono. That includes a
-                // failed first conversion and an unreadable or unknown extension.
+                // failed first conversion and an unreadable or unknown extension, which this reader
+                // refuses too, so neither file exists below.
                 if (!copied)
                 {
-                    using (var rd = new AudioFileReader(entry.path))
+                    try
                     {
-                        if (rd.WaveFormat.SampleRate != 16000
-                            || rd.WaveFormat.Channels != 1
-                            || rd.WaveFormat.BitsPerSample != 8)
+                        using (var rd = new AudioFileReader(entry.path))
                         {
-                            try
+                            if (rd.WaveFormat.SampleRate != 16000
+                                || rd.WaveFormat.Channels != 1
+                                || rd.WaveFormat.BitsPerSample != 8)
                             {
-                                var resampler = new WdlResamplingSampleProvider(rd, 16000);
-                                var s8 = new SampleToWaveProvider8(resampler);
-                                WaveFileWriter.CreateWaveFile(file2, s8);
-                            }
-                            catch (Exception)
-                            {
+                                try
+                                {
+                                    var resampler = new WdlResamplingSampleProvider(rd, 16000);
+                                    var s8 = new SampleToWaveProvider8(resampler);
+                                    WaveFileWriter.CreateWaveFile(file2, s8);
+                                }
+                                catch (Exception)
+                                {
+                                }
                             }
                         }
                     }
+                    catch (Exception) { }
                 }
 
                 // The direct conversion result (file1) takes precedence over the resampled one
@@ -332,7 +337,8 @@ namespace TorlaNo
 
             for (int n = 0; n < sourceSamplesRead; n++)
             {
-                float v = sourceBuffer[n] + 1;
+                // Clamped as in the stereo path above.
+                float v = Math.Max(-1f, Math.Min(1f, sourceBuffer[n])) + 1;
                 byte b = (byte)((v) * 127);
                 wb.ByteBuffer[oo++] = (byte)b;
             }
