@@ -61,12 +61,10 @@ namespace SynoTro
         /// </summary>
         protected bool InitEngine(string com, int baud)
         {
+            // Closes the port and stops the reader of an earlier InitEngine, which would otherwise
+            // reopen the port.
             CloseEngine();
             closing = false;
-            if (serialPort.IsOpen())
-            {
-                serialPort.Close();
-            }
 
             VirtualSerialPort.SerialConfig conf = new VirtualSerialPort.SerialConfig()
             {
