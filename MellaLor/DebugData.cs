@@ -107,8 +107,6 @@ namespace MellaLor
             kDebugTypeSet = 4,
             kDebugTypeInvoke = 5,
             kDebugTypeUnsupported = 7,
-            INT32 = kDebugTypeAck,
-            UNSUPPORTED = kDebugTypeUnsupported,
         };
 
         public enum Ctrl : byte

@@ -33,7 +33,7 @@ namespace MellaLor
         /// </summary>
         protected IntercomManager ()
         {
-            msgTypes.Add(MessageType.Header, typeof(MessageHeader));
+            msgTypes.Add(MessageType.Ack, typeof(MessageHeader));
             msgTypes.Add(MessageType.Info, typeof(MessageInfo));
             msgTypes.Add(MessageType.Labels, typeof(MessageLabels));
             msgTypes.Add(MessageType.Tokens, typeof(MessageTokens));
@@ -115,7 +115,7 @@ namespace MellaLor
          */
         public MessageInfo GetInfo()
         {
-            MessageHeader msg = new MessageHeader (MessageType.ReqInfo);
+            MessageHeader msg = new MessageHeader (MessageType.InfoReq);
 
             MessageHeader rsp;
             
@@ -143,7 +143,7 @@ namespace MellaLor
 
         public bool GetAdvert(ref bool use_main, ref bool use_page, ref string[] advert)
         {
-            MessageHeader msg = new MessageHeader (MessageType.ReqAdvert);
+            MessageHeader msg = new MessageHeader (MessageType.AdvertReq);
 
             MessageHeader rsp;
             
@@ -191,7 +191,7 @@ namespace MellaLor
         {
             List<Label> all_labels = null;
             
-            MessageHeader msg = new MessageHeader (MessageType.ReqInfo);
+            MessageHeader msg = new MessageHeader (MessageType.InfoReq);
             
             // Unlike GetInfo, this does not answer a PIN request. Any reply other than Info gives
             // null.
@@ -237,7 +237,7 @@ namespace MellaLor
 
         public byte[] GetUpdateFirmwareMsg()
         {
-            MessageHeader update = new MessageHeader (MessageType.Update);
+            MessageHeader update = new MessageHeader (MessageType.UpdateFirmware);
 
             return update.Serialize ().ToArray ();
         }
@@ -246,7 +246,7 @@ namespace MellaLor
         {
             List<Token> all_tokens = null;
             
-            MessageHeader msg = new MessageHeader (MessageType.ReqInfo);
+            MessageHeader msg = new MessageHeader (MessageType.InfoReq);
 
             // get information about the database
             MessageInfo info_rsp = (MessageInfo)SendMessageAndWaitReply (msg, MessageType.Info);
@@ -403,7 +403,7 @@ namespace MellaLor
 
             // Starts the upload session. The device must answer kBulkDataExtDone before any data
             // is sent.
-            MessageBulkData msg_ctrl_report = new MessageBulkData(MessageBulkData.BulkDataType.kBulkDataExtInit);
+            MessageBulkData msg_ctrl_report = new MessageBulkData(MessageBulkData.BulkDataType.kBulkDataExtClear);
             
             MessageHeader rsp_report = SendMessageAndWaitReply (msg_ctrl_report);
             
@@ -471,7 +471,7 @@ namespace MellaLor
                 
                 Array.Copy (data, start, send_buff, 0, send_size);
                 
-                MessageBulkData msg_data = new MessageBulkData(MessageBulkData.BulkDataType.kBulkDataExtSend);
+                MessageBulkData msg_data = new MessageBulkData(MessageBulkData.BulkDataType.kBulkDataExtWrite);
                 // Also passes the file offset, so each block carries its own position.
                 msg_data.Assign(send_buff, start, send_size);
                 
@@ -523,7 +523,7 @@ namespace MellaLor
                 serialNotification.SetProgress(blocks, i, "sending data " + i + " / " + blocks);
             }
 
-            MessageBulkData msg_ctrl_finish = new MessageBulkData(MessageBulkData.BulkDataType.kBulkDataExtFinish);
+            MessageBulkData msg_ctrl_finish = new MessageBulkData(MessageBulkData.BulkDataType.kBulkDataExtDone);
             
             rsp_report = SendMessageAndWaitReply (msg_ctrl_finish);
 
@@ -552,7 +552,7 @@ namespace MellaLor
             if (device_target != null)
             {
                 // Shown as timed out while the ping is in progress. A reply replaces this status.
-                device_target.status = TargetDevice.Status.kStatusTimeout;
+                device_target.status = TargetDevice.Status.kStatusFailed;
                 serialNotification.DiagUpdateTarget(device_target);
             }
             else
@@ -561,7 +561,7 @@ namespace MellaLor
             DebugData debug = new DebugData ();
             FlashData flash = new FlashData ();
 
-            MessageDiag msg = new MessageDiag (MessageDiag.DiagType.kDiagTypeDebugFlash);
+            MessageDiag msg = new MessageDiag (MessageDiag.DiagType.RawCan);
 
             // The first ping uses the debug protocol to find running firmware. If there is no
             // reply, the code below tries the bootloader flash ping.
@@ -587,7 +587,7 @@ namespace MellaLor
                     device_target.fw_date = debug.ping.fw_date;
                     device_target.fw_date_raw = debug.ping.fw_date_raw;
                     device_target.hw_id = debug.ping.hw_id;
-                    device_target.status = TargetDevice.Status.kStatusFirmware;
+                    device_target.status = TargetDevice.Status.kStatusRuning;
                     device_target.target = rsp.can_target;
 
                     if (new_device)
@@ -600,7 +600,7 @@ namespace MellaLor
             }
             else
             {
-                MessageDiag msg_flash = new MessageDiag (MessageDiag.DiagType.kDiagTypeDebugFlash);
+                MessageDiag msg_flash = new MessageDiag (MessageDiag.DiagType.RawCan);
                 
                 msg_flash.SetRawCan (id, FlashData.MakePing((int)target));
                 
@@ -625,7 +625,7 @@ namespace MellaLor
                         device_target.fw_date = flash.ping.fw_date;
                         device_target.fw_date_raw = flash.ping.fw_date_raw;
                         device_target.hw_id = flash.ping.hw_id;
-                        device_target.status = TargetDevice.Status.kStatusBootloader;
+                        device_target.status = TargetDevice.Status.kStatusBoot;
                         device_target.target = rsp_flash.can_target;
 
                         if (new_device)
@@ -640,7 +640,7 @@ namespace MellaLor
 
             if (device_target != null)
             {
-                device_target.status = TargetDevice.Status.kStatusTimeout;
+                device_target.status = TargetDevice.Status.kStatusFailed;
                 serialNotification.DiagUpdateTarget(device_target);
             }
 
@@ -657,7 +657,7 @@ namespace MellaLor
             // Each reply reports a device in its bootloader.
             do
             {
-                MessageDiag msg_flash = new MessageDiag (MessageDiag.DiagType.kDiagTypeDebugFlash);
+                MessageDiag msg_flash = new MessageDiag (MessageDiag.DiagType.RawCan);
                 
                 msg_flash.SetRawCan (0, FlashData.MakeBoot(0));
 
@@ -676,7 +676,7 @@ namespace MellaLor
                         device.fw_date = flash.ping.fw_date;
                         device.fw_date_raw = flash.ping.fw_date_raw;
                         device.hw_id = flash.ping.hw_id;
-                        device.status = TargetDevice.Status.kStatusBootloader;
+                        device.status = TargetDevice.Status.kStatusBoot;
                         device.target = rsp_flash.can_target;
                         
                         serialNotification.DiagUpdateTarget(device);
@@ -760,7 +760,7 @@ namespace MellaLor
             {
                 serialNotification.SetProgress(total_steps, i++, "starting update for " + TargetDevice.GetTargetStr(device.target) + " " + device.addr + " ...");
 
-                MessageDiag msg_update = new MessageDiag (MessageDiag.DiagType.kDiagTypeDebugFlash);
+                MessageDiag msg_update = new MessageDiag (MessageDiag.DiagType.RawCan);
                 msg_update.SetRawCan (device.addr, FlashData.MakeUpdate((int)device.target, hex.HwId));
                 
                 MessageDiag rsp_update = (MessageDiag)SendAckedMessageAndWaitReply (msg_update, MessageType.Diag, 500);
@@ -821,7 +821,7 @@ namespace MellaLor
                 Array.Copy (hex.Code.Flash, offset, temp_buff, 0, send_packets * 64);
 
                 // add a data message
-                MessageDiag msg_data = new MessageDiag (MessageDiag.DiagType.kDiagTypeDebugFlash);
+                MessageDiag msg_data = new MessageDiag (MessageDiag.DiagType.RawCan);
                 msg_data.SetFlashSector((byte)0, flash_sector + flash_packets, send_packets * 64, temp_buff);
                 
                 MessageDiag rsp_data = (MessageDiag)SendAckedMessageAndWaitReply(msg_data, MessageType.Diag, 2000);
@@ -872,12 +872,12 @@ namespace MellaLor
                 
                 serialNotification.SetProgress(total_steps, i++, "checking " + TargetDevice.GetTargetStr(device.target) + " " + device.addr + " ...");
 
-                MessageDiag msg_check = new MessageDiag (MessageDiag.DiagType.kDiagTypeDebugFlash);
+                MessageDiag msg_check = new MessageDiag (MessageDiag.DiagType.RawCan);
                 msg_check.SetRawCan (device.addr, FlashData.MakeCheck((int)device.target, i_crc));
                 
                 // Timeout is the status when no reply comes. Any reply replaces it with Finish or
                 // ChecksumInvalid.
-                device.status = TargetDevice.Status.kStatusTimeout;
+                device.status = TargetDevice.Status.kStatusFailed;
 
                 MessageDiag rsp_check = (MessageDiag)SendAckedMessageAndWaitReply (msg_check, MessageType.Diag, 500);
                 
@@ -888,10 +888,10 @@ namespace MellaLor
                     if (flash.ctrl == FlashData.Ctrl.kFlashCtrlAck)
                     {
                         remaining.Add (device);
-                        device.status = TargetDevice.Status.kStatusFinish;
+                        device.status = TargetDevice.Status.kStatusSuccess;
                     }
                     else
-                        device.status = TargetDevice.Status.kStatusChecksumInvalid;
+                        device.status = TargetDevice.Status.kStatusCrcFail;
                 }
 
                 serialNotification.DiagUpdateTarget(device);
@@ -944,7 +944,7 @@ namespace MellaLor
             device.status = TargetDevice.Status.kStatusRestarting;
             serialNotification.DiagUpdateTarget(device);
 
-            MessageDiag msg_flash = new MessageDiag (MessageDiag.DiagType.kDiagTypeDebugFlash);
+            MessageDiag msg_flash = new MessageDiag (MessageDiag.DiagType.RawCan);
             msg_flash.SetRawCan (device.addr, FlashData.MakeBoot((int)device.target));
             
             MessageDiag rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, 500);
@@ -972,13 +972,13 @@ namespace MellaLor
                 // reply.
                 if (flash.ctrl == FlashData.Ctrl.kFlashCtrlPingReply)
                 {
-                    device.status = TargetDevice.Status.kStatusBootloader;
+                    device.status = TargetDevice.Status.kStatusBoot;
                     serialNotification.DiagUpdateTarget(device);
                     return true;
                 }
             }
 
-            device.status = TargetDevice.Status.kStatusTimeout;
+            device.status = TargetDevice.Status.kStatusFailed;
             serialNotification.DiagUpdateTarget(device);
 
             return false;
@@ -991,14 +991,14 @@ namespace MellaLor
          */
         public bool DiagStartDevice(TargetDevice device)
         {
-            MessageDiag msg_flash = new MessageDiag (MessageDiag.DiagType.kDiagTypeDebugFlash);
+            MessageDiag msg_flash = new MessageDiag (MessageDiag.DiagType.RawCan);
             
             msg_flash.SetRawCan (device.addr, FlashData.MakeRun((int)device.target));
             
             FlashData flash = new FlashData ();
 
             // Timeout stays as the status unless the device acknowledges the run command.
-            device.status = TargetDevice.Status.kStatusTimeout;
+            device.status = TargetDevice.Status.kStatusFailed;
             serialNotification.DiagUpdateTarget(device);
 
             MessageDiag rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, 500);
@@ -1009,12 +1009,12 @@ namespace MellaLor
                 
                 if (flash.ctrl == FlashData.Ctrl.kFlashCtrlAck)
                 {
-                    device.status = TargetDevice.Status.kStatusBootingFirmware;
+                    device.status = TargetDevice.Status.kStatusStartup;
                     serialNotification.DiagUpdateTarget(device);
                 }
             }
             
-            return device.status == TargetDevice.Status.kStatusBootingFirmware;
+            return device.status == TargetDevice.Status.kStatusStartup;
         }
 
         public void DiagDeviceRequestList(TargetDevice device, List<Dictionary<string, object>> attrs)
@@ -1157,7 +1157,7 @@ namespace MellaLor
 
             diagRunning = true;
 
-            device.status = TargetDevice.Status.kStatusSending;
+            device.status = TargetDevice.Status.kStatusRequesting;
             serialNotification.DiagUpdateTarget(device);
 
             bool ret = false;
@@ -1204,7 +1204,7 @@ namespace MellaLor
             if (attrs != null)
                 attrs["resp"] = DebugData.Type.kDebugTypeInvalid;
 
-            MessageDiag msg_flash = new MessageDiag (MessageDiag.DiagType.kDiagTypeDebugFlash);
+            MessageDiag msg_flash = new MessageDiag (MessageDiag.DiagType.RawCan);
            
             msg_flash.SetRawCan (device.addr, DebugData.BuildMsg(device.target, type, ctrl, ctrl_ex_offset, payload));
 
@@ -1226,7 +1226,7 @@ namespace MellaLor
 
                     Array.Copy (rsp_flash.GetData (), 2, payload, 0, payload.Length);
 
-                    device.status = TargetDevice.Status.kStatusFirmware;
+                    device.status = TargetDevice.Status.kStatusRuning;
                     ret = true;
                 }
                 else if (debug.type == DebugData.Type.kDebugTypeUnsupported)
@@ -1235,15 +1235,15 @@ namespace MellaLor
                     device.status = TargetDevice.Status.kStatusUnknown;
             }
             else
-                device.status = TargetDevice.Status.kStatusTimeout;
+                device.status = TargetDevice.Status.kStatusFailed;
 
             // A status of Unsupported or Unknown is shown once and then reset to Firmware, so the
             // device stays usable in the list.
-            if (device.status != TargetDevice.Status.kStatusTimeout &&
-                device.status != TargetDevice.Status.kStatusFirmware)
+            if (device.status != TargetDevice.Status.kStatusFailed &&
+                device.status != TargetDevice.Status.kStatusRuning)
             {
                 serialNotification.DiagUpdateTarget(device);
-                device.status = TargetDevice.Status.kStatusFirmware;
+                device.status = TargetDevice.Status.kStatusRuning;
             }
             
             // Set transactions have no value to read back. Get and cmd transactions send the
@@ -1272,14 +1272,14 @@ namespace MellaLor
             
             switch (cmd)
             {
-                case TargetDevice.Command.kCmdIdentify:
+                case TargetDevice.Command.kCommandIdentify:
                 {
                     foreach (TargetDevice device in list)
                         DiagDeviceRequest(device, null, DebugData.Type.kDebugTypeInvoke, DebugData.Ctrl.kDebugCtrlIdentify);
                     
                     break;
                 }
-                case TargetDevice.Command.kCmdStart:
+                case TargetDevice.Command.kCommandStart:
                 {
                     foreach (TargetDevice device in list)
                         DiagStartDevice(device);
@@ -1293,7 +1293,7 @@ namespace MellaLor
 
                     break;
                 }
-                case TargetDevice.Command.kCmdReset:
+                case TargetDevice.Command.kCommandReboot:
                 {
                     foreach (TargetDevice device in list)
                         DiagRebootDevice(device);
@@ -1301,7 +1301,7 @@ namespace MellaLor
                     break;
                 }
                 
-                case TargetDevice.Command.kCmdScan:
+                case TargetDevice.Command.kCommandPing:
                 {
                     foreach (TargetDevice device in list)
                         DiagPingTarget(device.addr, device.target, device);

@@ -11,7 +11,7 @@ namespace MellaLor
     #endregion
 
     #region Ctor and Properties
-    public MessageAdvert(): base(MessageType.Adverts)
+    public MessageAdvert(): base(MessageType.Advert)
     {
       UseAdvertMain = false;
       UseAdvertPage = false;

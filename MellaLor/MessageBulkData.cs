@@ -23,9 +23,6 @@ namespace MellaLor
       kBulkDataExtWrite = 0x0A, // Writes data to the extern memory of the device.
       kBulkDataExtDone = 0x0B,  // Perform any necessary cleanup after the above commands have been performed. 
       kBulkDataExtRequest = 0x0C,
-      kBulkDataExtInit = kBulkDataExtClear,
-      kBulkDataExtSend = kBulkDataExtWrite,
-      kBulkDataExtFinish = kBulkDataExtDone,
     }
     /// <summary>
     /// Fixed overhead around the data: 9 framing bytes plus a control byte, a 4-byte position and a

@@ -16,8 +16,7 @@ namespace MellaLor
       Ack,
       Nack,
       RawCan,
-      FlashSector,
-      kDiagTypeDebugFlash = RawCan
+      FlashSector
     };
 
     public DiagType type = DiagType.RawCan;
@@ -46,12 +45,12 @@ namespace MellaLor
     private int payload;
 
     #region Ctor
-    public MessageDiag() : base(MessageType.Diagnostic) { }
+    public MessageDiag() : base(MessageType.Diag) { }
     /// <summary>
     /// Because type has a default value, a call with no arguments binds to the parameterless
     /// constructor above, which also leaves type as RawCan.
     /// </summary>
-    public MessageDiag(DiagType type = DiagType.RawCan) : base(MessageType.Diagnostic)
+    public MessageDiag(DiagType type = DiagType.RawCan) : base(MessageType.Diag)
     {
       this.type = type;
     }

@@ -23,12 +23,6 @@ namespace MellaLor
 		Pin				= 12,
 		UpdateFirmware	= 13,
         BulkData		= 14,
-        Diag			= 15,
-		ReqInfo			= InfoReq,
-		ReqAdvert		= AdvertReq,
-		Update			= UpdateFirmware,
-		Adverts			= Advert,
-		Diagnostic		= Diag,
-		Header			= Ack
+        Diag			= 15
 	}
 }

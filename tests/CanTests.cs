@@ -56,9 +56,9 @@ namespace Tests
             Shared.Notes.Clear();
             inter.DiagUpdateFirmware(panels, hex);
 
-            Assert.Equal(Status.kStatusFirmware, panels[0].status);
+            Assert.Equal(Status.kStatusRuning, panels[0].status);
             Assert.Equal(hex.Code.Flash.Skip(0x40).Take(5 * 64), File.ReadAllBytes(Path.Combine(cable.Dir, "can1.bin")));
-            Assert.Equal(Status.kStatusChecksumInvalid, panels[1].status);
+            Assert.Equal(Status.kStatusCrcFail, panels[1].status);
             Assert.Equal("Not all devices were successfully updated.", Shared.Notes.Messages.Last());
             Assert.True(Shared.Notes.UpdateSuccess);
 
@@ -76,15 +76,15 @@ namespace Tests
             var devices = Scan();
             var panel = devices[0];
             var terminal = devices[2];
-            inter.DiagTargetCtrl(TargetDevice.Command.REBOOT, new List<TargetDevice> { panel });
-            Assert.Equal(Status.kStatusBootloader, panel.status);
-            inter.DiagTargetCtrl(TargetDevice.Command.PING, new List<TargetDevice> { panel });
-            Assert.Equal(Status.kStatusBootloader, panel.status);
-            inter.DiagTargetCtrl(TargetDevice.Command.START, new List<TargetDevice> { panel, terminal });
-            Assert.Equal(Status.kStatusFirmware, panel.status);
-            Assert.Equal(Status.kStatusFirmware, terminal.status);
-            inter.DiagTargetCtrl(TargetDevice.Command.IDENTIFY, new List<TargetDevice> { panel });
-            Assert.Equal(Status.kStatusFirmware, panel.status);
+            inter.DiagTargetCtrl(TargetDevice.Command.kCommandReboot, new List<TargetDevice> { panel });
+            Assert.Equal(Status.kStatusBoot, panel.status);
+            inter.DiagTargetCtrl(TargetDevice.Command.kCommandPing, new List<TargetDevice> { panel });
+            Assert.Equal(Status.kStatusBoot, panel.status);
+            inter.DiagTargetCtrl(TargetDevice.Command.kCommandStart, new List<TargetDevice> { panel, terminal });
+            Assert.Equal(Status.kStatusRuning, panel.status);
+            Assert.Equal(Status.kStatusRuning, terminal.status);
+            inter.DiagTargetCtrl(TargetDevice.Command.kCommandIdentify, new List<TargetDevice> { panel });
+            Assert.Equal(Status.kStatusRuning, panel.status);
         }
 
         [Fact]
@@ -95,7 +95,7 @@ namespace Tests
             Shared.Notes.Clear();
             inter.DiagTargetAttrs(panel, new[] { "address", "state", "voltage", "hw_id", "firmware_date", "use_aux" }.Select(n => attrs[n]).ToList());
             Assert.Equal(new[] { "1", "ring", "12.5 V", "101", "5/3/2019", "" }, Shared.Notes.Attrs.Select(a => a["resp"].Equals(MellaLor.DebugData.Type.kDebugTypeAck) ? a["value"] : ""));
-            Assert.Equal(MellaLor.DebugData.Type.UNSUPPORTED, attrs["use_aux"]["resp"]);
+            Assert.Equal(MellaLor.DebugData.Type.kDebugTypeUnsupported, attrs["use_aux"]["resp"]);
 
             var pullup = attrs["pullup"];
             pullup["transaction"] = "set";

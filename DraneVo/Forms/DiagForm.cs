@@ -45,7 +45,7 @@ namespace DraneVo.Forms
             {
                 if (item.Checked) 
                 {
-                    if ((item.Tag as TargetDevice).status == TargetDevice.Status.AWAIT_RESPONSE) { item.BackColor = Color.Salmon; return; }
+                    if ((item.Tag as TargetDevice).status == TargetDevice.Status.kStatusFlashing) { item.BackColor = Color.Salmon; return; }
                     item.BackColor = Color.LightSkyBlue; 
                     return; 
                 }
@@ -253,10 +253,10 @@ namespace DraneVo.Forms
                         // reset status
                         foreach (ListViewItem item in CtrlDevList.Items)
                         {
-                            // A pending response from an earlier run is reset to IDENTIFIED so the
+                            // A pending response from an earlier run is reset to kStatusBoot so the
                             // colours reflect the newly loaded image.
-                            if ((item.Tag as TargetDevice).status == TargetDevice.Status.AWAIT_RESPONSE)
-                                (item.Tag as TargetDevice).status = TargetDevice.Status.IDENTIFIED;
+                            if ((item.Tag as TargetDevice).status == TargetDevice.Status.kStatusFlashing)
+                                (item.Tag as TargetDevice).status = TargetDevice.Status.kStatusBoot;
 
                             ColorItem(item);
                         }
@@ -275,8 +275,8 @@ namespace DraneVo.Forms
                 hex = null;
                 foreach (ListViewItem item in CtrlDevList.Items)
                 {
-                    if ((item.Tag as TargetDevice).status == TargetDevice.Status.AWAIT_RESPONSE)
-                        (item.Tag as TargetDevice).status = TargetDevice.Status.IDENTIFIED;
+                    if ((item.Tag as TargetDevice).status == TargetDevice.Status.kStatusFlashing)
+                        (item.Tag as TargetDevice).status = TargetDevice.Status.kStatusBoot;
                     item.Checked = false;
                     ColorItem(item);
                 }
@@ -323,13 +323,13 @@ namespace DraneVo.Forms
             List<TargetDevice> devs = new List<TargetDevice>();
             foreach(ListViewItem item in CtrlDevList.Items)
             {
-                // Only checked rows are considered. Stale AWAIT_RESPONSE states are reset before
+                // Only checked rows are considered. Stale kStatusFlashing states are reset before
                 // the new update is queued.
                 if (item.Checked && item.Tag is TargetDevice)
                 {
                     // reset status
-                    if ((item.Tag as TargetDevice).status == TargetDevice.Status.AWAIT_RESPONSE)
-                        (item.Tag as TargetDevice).status = TargetDevice.Status.IDENTIFIED;
+                    if ((item.Tag as TargetDevice).status == TargetDevice.Status.kStatusFlashing)
+                        (item.Tag as TargetDevice).status = TargetDevice.Status.kStatusBoot;
                    
                     // Checked devices with a different hardware ID are unchecked and left out, so
                     // only compatible devices are sent.
@@ -371,9 +371,9 @@ namespace DraneVo.Forms
                 {
                     TargetDevice dev = (item.Tag as TargetDevice);
                     // Start needs an identified device that reports a firmware date.
-                    if (!ena_srt) ena_srt = (dev.status == TargetDevice.Status.IDENTIFIED) && (dev.fw_date_raw != 0xFFFF);
+                    if (!ena_srt) ena_srt = (dev.status == TargetDevice.Status.kStatusBoot) && (dev.fw_date_raw != 0xFFFF);
                     // Identify, reboot and properties need a device in boot mode.
-                    if (!ena_rst) ena_rst = dev.status == TargetDevice.Status.IN_BOOT;    
+                    if (!ena_rst) ena_rst = dev.status == TargetDevice.Status.kStatusRuning;    
                 }
 
                 startToolStripMenuItem.Visible = ena_srt;
@@ -385,11 +385,11 @@ namespace DraneVo.Forms
             {
                 // With MultiSelect off, at most one item is selected, so only index 0 is read.
                 TargetDevice dev = (CtrlDevList.SelectedItems[0].Tag as TargetDevice);
-                startToolStripMenuItem.Visible = (dev.status == TargetDevice.Status.IDENTIFIED) && 
+                startToolStripMenuItem.Visible = (dev.status == TargetDevice.Status.kStatusBoot) && 
                     (dev.fw_date_raw != 0xFFFF);
-                identifyToolStripMenuItem.Visible = dev.status == TargetDevice.Status.IN_BOOT;
-                rebootToolStripMenuItem.Visible = dev.status == TargetDevice.Status.IN_BOOT;
-                propertiesToolStripMenuItem.Visible = dev.status == TargetDevice.Status.IN_BOOT;
+                identifyToolStripMenuItem.Visible = dev.status == TargetDevice.Status.kStatusRuning;
+                rebootToolStripMenuItem.Visible = dev.status == TargetDevice.Status.kStatusRuning;
+                propertiesToolStripMenuItem.Visible = dev.status == TargetDevice.Status.kStatusRuning;
             }
             else e.Cancel = true;
         }
@@ -406,9 +406,9 @@ namespace DraneVo.Forms
                 foreach (ListViewItem item in CtrlDevList.CheckedItems)
                 {
                     TargetDevice dev = (item.Tag as TargetDevice);
-                    // SEARCHING is used here as a wildcard, so ping goes to every checked device
+                    // kStatusUnknown is used here as a wildcard, so ping goes to every checked device
                     // whatever its status.
-                    if (status == TargetDevice.Status.SEARCHING || dev.status == status)
+                    if (status == TargetDevice.Status.kStatusUnknown || dev.status == status)
                         devs.Add(dev);
                 }
                 if (devs.Count > 0)
@@ -427,22 +427,22 @@ namespace DraneVo.Forms
 
         private void startToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            DiagInvokeContextCmd(TargetDevice.Command.START, TargetDevice.Status.IDENTIFIED);
+            DiagInvokeContextCmd(TargetDevice.Command.kCommandStart, TargetDevice.Status.kStatusBoot);
         }
 
         private void rebootToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            DiagInvokeContextCmd(TargetDevice.Command.REBOOT, TargetDevice.Status.IN_BOOT);
+            DiagInvokeContextCmd(TargetDevice.Command.kCommandReboot, TargetDevice.Status.kStatusRuning);
         }
 
         private void identifyToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            DiagInvokeContextCmd(TargetDevice.Command.IDENTIFY, TargetDevice.Status.IN_BOOT);
+            DiagInvokeContextCmd(TargetDevice.Command.kCommandIdentify, TargetDevice.Status.kStatusRuning);
         }
 
         private void pingToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            DiagInvokeContextCmd(TargetDevice.Command.PING, TargetDevice.Status.SEARCHING);
+            DiagInvokeContextCmd(TargetDevice.Command.kCommandPing, TargetDevice.Status.kStatusUnknown);
         }
 
         private void propertiesToolStripMenuItem_Click(object sender, EventArgs e)

@@ -156,13 +156,13 @@ namespace DraneVo.Forms {
 
 			DD.Type ctype = (DD.Type)attr["resp"];
 			if(attr["transaction"].ToString() == "get") { //'get' results
-				// Every 'get' result locks the cell first. Only an INT32 result on a settable
+				// Every 'get' result locks the cell first. Only an acknowledged (integer) result on a settable
 				// attribute unlocks it.
 				j.Cells[1].ReadOnly = true; //Reset this
-				if(ctype == DD.Type.INT32) { //Signed INTEGER
+				if(ctype == DD.Type.kDebugTypeAck) { //Signed INTEGER
 					j.Cells[1].ReadOnly = !attr.ContainsKey("reqset");
 					j.Cells[1].Value = attr["value"];
-				} else if(ctype == DD.Type.UNSUPPORTED) //Unsupported
+				} else if(ctype == DD.Type.kDebugTypeUnsupported) //Unsupported
 					j.Cells[1].Value = "-unsupported-";
 				else //Failed, probably
 					j.Cells[1].Value = "-failed-";

@@ -33,33 +33,14 @@ namespace SynoTro.Prototype
             kStatusRequesting,
             kStatusUnsupported,
             kStatusFailed,
-            kStatusLast,
-            kStatusTimeout = kStatusFailed,
-            kStatusFirmware = kStatusRuning,
-            kStatusBootloader = kStatusBoot,
-            kStatusFinish = kStatusSuccess,
-            kStatusChecksumInvalid = kStatusCrcFail,
-            kStatusBootingFirmware = kStatusStartup,
-            kStatusSending = kStatusRequesting,
-            IDENTIFIED = kStatusBoot,
-            IN_BOOT = kStatusRuning,
-            AWAIT_RESPONSE = kStatusFlashing,
-            SEARCHING = kStatusUnknown
+            kStatusLast
         }
         public enum Command : int
         {
             kCommandIdentify,
             kCommandStart,
             kCommandReboot,
-            kCommandPing,
-            kCmdIdentify = kCommandIdentify,
-            IDENTIFY = kCommandIdentify,
-            kCmdStart = kCommandStart,
-            START = kCommandStart,
-            kCmdReset = kCommandReboot,
-            REBOOT = kCommandReboot,
-            kCmdScan = kCommandPing,
-            PING = kCommandPing
+            kCommandPing
         }
 
         /// <summary>
