@@ -10,10 +10,6 @@ namespace TorlaNo
 {
     public class Audio
     {
-        public Audio()
-        {
-        }
-
         /// <summary>
         /// Returns "bits, rate, channels, milliseconds" for a readable .mp3 or .wav file, otherwise
         /// "---". The extension match is case-sensitive.
@@ -68,7 +64,7 @@ namespace TorlaNo
 
             eai_file = path + "\\audio_image_" + file_name + ".eai";
 
-            FileStream output = System.IO.File.OpenWrite(eai_file);
+            FileStream output = File.OpenWrite(eai_file);
 
             // One buffer serves both to zero the 4096-byte header and as the copy block for sample
             // data.
@@ -190,16 +186,16 @@ namespace TorlaNo
 
                     entry.Serialize(output);
 
-                    int readed;
+                    int bytesRead;
 
                     do
                     {
                         // WaveFileReader returns only data-chunk bytes, so no WAV header goes into
                         // the image.
-                        readed = rd.Read(buffer, 0, buffer.Length);
-                        if (readed <= 0)
+                        bytesRead = rd.Read(buffer, 0, buffer.Length);
+                        if (bytesRead <= 0)
                             break;
-                        output.Write(buffer, 0, readed);
+                        output.Write(buffer, 0, bytesRead);
                     }
                     while (true);
                 }
@@ -239,7 +235,7 @@ namespace TorlaNo
         {
             var saved = stream.Position;
 
-            var ofs =  (index * entry_size);
+            var ofs = index * entry_size;
 
             stream.Position = ofs;
 
@@ -312,7 +308,7 @@ namespace TorlaNo
                 {
                     // Example: 0.5 and -0.1 average to 0.2, and (0.2 + 1) * 127 = 152.4, which
                     // truncates to 152.
-                    float v = (sourceBuffer[n] + sourceBuffer[n + 1]) / 2 * 1f;
+                    float v = (sourceBuffer[n] + sourceBuffer[n + 1]) / 2;
 
                     // Resampling can overshoot ±1, and clamping keeps the byte in 0..254 instead
                     // of wrapping.
@@ -324,8 +320,7 @@ namespace TorlaNo
 
                     v += 1;
 
-                    byte b = (byte)((v) * 127);
-                    wb.ByteBuffer[oi++] = (byte)b;
+                    wb.ByteBuffer[oi++] = (byte)(v * 127);
                 }
 
                 // Each output byte consumes two source samples, so the byte count is half the
@@ -339,8 +334,7 @@ namespace TorlaNo
             {
                 // Clamped as in the stereo path above.
                 float v = Math.Max(-1f, Math.Min(1f, sourceBuffer[n])) + 1;
-                byte b = (byte)((v) * 127);
-                wb.ByteBuffer[oo++] = (byte)b;
+                wb.ByteBuffer[oo++] = (byte)(v * 127);
             }
 
             return sourceSamplesRead;
