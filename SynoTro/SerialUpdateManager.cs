@@ -18,9 +18,9 @@ namespace SynoTro
         public SerialUpdateManager(IUpdateNotification statusReport)
             : base(statusReport)
         {
-            MesageTypes.Add(MessageType.Ack, typeof(MessageHeader));
-            MesageTypes.Add(MessageType.Nack, typeof(MessageHeader));
-            MesageTypes.Add(MessageType.Info, typeof(MessageInfo));
+            MessageTypes.Add(MessageType.Ack, typeof(MessageHeader));
+            MessageTypes.Add(MessageType.Nack, typeof(MessageHeader));
+            MessageTypes.Add(MessageType.Info, typeof(MessageInfo));
         }
 
         /// <summary>

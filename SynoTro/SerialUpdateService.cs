@@ -35,7 +35,7 @@ namespace SynoTro
         public static int MaxMsgRcvSize = 10 * 1024;
 
         protected IUpdateNotification serialNotification;
-        protected readonly Dictionary<MessageType, Type>    MesageTypes = new Dictionary<MessageType, Type>();
+        protected readonly Dictionary<MessageType, Type>    MessageTypes = new Dictionary<MessageType, Type>();
 
         private VirtualSerialPort   serialPort = new VirtualSerialPort();
         /// <summary>
@@ -157,32 +157,32 @@ namespace SynoTro
                 {
                     for (int i = 0; i < size; i++)
                     {
-                        if ((readstr.Position == 0) && (readbfr[i] != 0x7E)) // drop all before frame starts
+                        if ((readstr.Position == 0) && (readbfr[i] != MessageHeader.FrameStart)) // drop all before frame starts
                         {
                             continue;
                         }
 
                         // A new frame start ends the previous frame: the leftover bytes get one
                         // last parse and are then dropped, along with any pending escape.
-                        if((readbfr[i] == 0x7E) && (readstr.Position != 0))
+                        if((readbfr[i] == MessageHeader.FrameStart) && (readstr.Position != 0))
                         {
                             CheckForMessage();
                             readstr.Position = 0;
                             escapeFlag = 0;
                         }
 
-                        if(escapeFlag == 0x7D)
+                        if(escapeFlag == EscapeChar)
                         {
                             escapeFlag = 0;
                             // Only the byte after an escape is unmasked, so a real 0x7E can only
                             // be a frame start and never appears inside the data.
-                            readbfr[i] = (byte)(readbfr[i] ^ (char)0x20);
+                            readbfr[i] = (byte)(readbfr[i] ^ 0x20);
                         }
                         else
                         {
-                            if(readbfr[i] == 0x7D)
+                            if(readbfr[i] == EscapeChar)
                             {
-                                escapeFlag = 0x7D;
+                                escapeFlag = EscapeChar;
                                 continue;
                             }
                         }
@@ -216,9 +216,9 @@ namespace SynoTro
                 for (int i = 1; i < writebfr.Length; i++)
                 {
                     var data = writebfr[i];
-                    if (data == 0x7E || data == 0x7D)
+                    if (data == MessageHeader.FrameStart || data == EscapeChar)
                     {
-                        escapeWritebfr.WriteByte(0x7D);
+                        escapeWritebfr.WriteByte(EscapeChar);
                         escapeWritebfr.WriteByte((byte)(data ^ 0x20));
                     }
                     else
@@ -258,9 +258,9 @@ namespace SynoTro
                 for (int i = 1; i < bytes.Length; i++)
                 {
                     var data = bytes[i];
-                    if (data == 0x7E || data == 0x7D)
+                    if (data == MessageHeader.FrameStart || data == EscapeChar)
                     {
-                        escapeWritebfr.WriteByte(0x7D);
+                        escapeWritebfr.WriteByte(EscapeChar);
                         escapeWritebfr.WriteByte((byte)(data ^ 0x20));
                     }
                     else
@@ -299,7 +299,7 @@ namespace SynoTro
             {
                 if (msgRecvList.Count > 0)
                 {
-                    Trace.TraceInformation("SerialUpdateService: discarded " + msgRecvList.Count() + " messages.");
+                    Trace.TraceInformation("SerialUpdateService: discarded " + msgRecvList.Count + " messages.");
                 }
                 msgRecvList.Clear();
             }
@@ -385,13 +385,13 @@ namespace SynoTro
         /// </summary>
         protected void ReceiveMessage(MessageType type, MemoryStream mstream)
         {
-            if(!MesageTypes.ContainsKey(type))
+            if(!MessageTypes.ContainsKey(type))
             {
                 Trace.TraceInformation("[SerialUpdateService.ReceiveMessage] - Unknown message type " + type);
                 return;
             }
 
-            var msghdr = (MessageHeader)Activator.CreateInstance(MesageTypes[type]);
+            var msghdr = (MessageHeader)Activator.CreateInstance(MessageTypes[type]);
             msghdr.Deserialize(mstream);
             msgRecvList.Add(msghdr);
         }

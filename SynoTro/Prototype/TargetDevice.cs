@@ -89,10 +89,10 @@ namespace SynoTro.Prototype
         public static string GetFwDate(int raw)
         {
             if (raw == 0xFFFF) return "---";
-            int day = (raw >> 10) & 0x3F;
+            int year = (raw >> 10) & 0x3F;
             int month = (raw >> 5) & 0x1F;
-            int year = raw & 0x1F;
-            DateTime dt = new DateTime(2000 + day, month, year);
+            int day = raw & 0x1F;
+            DateTime dt = new DateTime(2000 + year, month, day);
             return dt.ToString("d/M/yyyy");
         }
         static Dictionary<int, string> description_list = new Dictionary<int, string>
