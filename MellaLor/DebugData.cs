@@ -45,18 +45,18 @@ namespace MellaLor
                 // Multi-byte fields are little-endian, so the low byte comes first.
                 ping.hw_id = data[4] | (data[5] << 8);
                 ping.fw_date_raw = data[6] | (data[7] << 8);
-                int _dt = ping.fw_date_raw;
+                int raw = ping.fw_date_raw;
                 // 0xffff means no date is stored. In that case fw_date keeps whatever value it
                 // held before.
-                if (_dt != 0xffff)
+                if (raw != 0xffff)
                 {
                     // The top six bits plus 2000 become the year, bits 5-9 the month, and the low
                     // five bits the day. Example: raw 0x3021 gives 2012-01-01. A month or day of 0
                     // makes the DateTime constructor throw.
-                    int _dd = (_dt >> 10) & 0x3f;
-                    int _mm = (_dt >> 5) & 0x1f;
-                    int _yy = (_dt >> 0) & 0x1f;
-                    ping.fw_date = new DateTime(2000 + _dd, _mm, _yy);
+                    int year = (raw >> 10) & 0x3f;
+                    int month = (raw >> 5) & 0x1f;
+                    int day = raw & 0x1f;
+                    ping.fw_date = new DateTime(2000 + year, month, day);
                 }
             }
         }

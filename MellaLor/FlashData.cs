@@ -23,15 +23,15 @@ namespace MellaLor
                 ping.boot_version = data[3];
                 ping.hw_id = data[4] | (data[5] << 8);
                 ping.fw_date_raw = data[6] | (data[7] << 8);
-                int _dt = ping.fw_date_raw;
+                int raw = ping.fw_date_raw;
                 // 0xffff means no date, and fw_date is then left unchanged. Example: raw 0x3021
                 // gives 2012-01-01.
-                if (_dt != 0xffff)
+                if (raw != 0xffff)
                 {
-                    int _dd = (_dt >> 10) & 0x3f;
-                    int _mm = (_dt >> 5) & 0x1f;
-                    int _yy = (_dt >> 0) & 0x1f;
-                    ping.fw_date = new DateTime(2000 + _dd, _mm, _yy);
+                    int year = (raw >> 10) & 0x3f;
+                    int month = (raw >> 5) & 0x1f;
+                    int day = raw & 0x1f;
+                    ping.fw_date = new DateTime(2000 + year, month, day);
                 }
             }
         }

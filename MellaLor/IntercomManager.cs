@@ -334,12 +334,12 @@ namespace MellaLor
                 if (t_count > 496)
                     t_count = 496;
 
-                MessageTokens t_tochens = new MessageTokens();
+                MessageTokens t_tokens = new MessageTokens();
                 
                 for (int i = 0; i < t_count; ++i)
-                    t_tochens.Add(tokens[token_idx++]);
+                    t_tokens.Add(tokens[token_idx++]);
 
-                MessageHeader rsp_tokens = SendMessageAndWaitReply (t_tochens, MessageType.Ack);
+                MessageHeader rsp_tokens = SendMessageAndWaitReply (t_tokens, MessageType.Ack);
 
                 if (rsp_tokens == null)
                     return false;

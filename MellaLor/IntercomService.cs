@@ -40,7 +40,7 @@ namespace MellaLor
 		{ }
 
 		////////////////////////////////////////////////////////////////////////
-		/// Constructor for the real service connected to an actual Sat COM port.
+		/// Opens the serial port and starts the reading thread.
 		protected bool InitEngine(string com, int baud)
 		{
 			// Stops the reader of an earlier InitEngine, which would otherwise reopen the port.
@@ -218,7 +218,6 @@ namespace MellaLor
 		{
 			lock (readLock)
 			{
-				msgRecvList.Any();
 				msgRecvList.Clear();
 			}
 		}
@@ -347,7 +346,6 @@ namespace MellaLor
                         // waiting.
                         if (mh != null && (mh.Type == replyType || replyType == MessageType.AnyOrInvalid))
                         {
-                            initTime = Environment.TickCount - initTime;
                             return mh;
                         }
 
@@ -385,7 +383,6 @@ namespace MellaLor
                 MessageHeader mh = GetMessage();
                 if (mh != null && (mh.Type == replyType || replyType == MessageType.AnyOrInvalid))
                 {
-                    initTime = Environment.TickCount - initTime;
                     return mh;
                 }
 
@@ -439,7 +436,6 @@ namespace MellaLor
 							{
 								if (mh.Type == MessageType.Ack)
 								{
-									initTime = Environment.TickCount - initTime;
 									initTime = Environment.TickCount;
 									// The Ack restarts the clock, so the full timeout counts from
 									// the Ack and not from the send.
@@ -448,7 +444,6 @@ namespace MellaLor
 							}
 							else if (mh.Type == replyType || (replyType == MessageType.AnyOrInvalid))
 							{
-								initTime = Environment.TickCount - initTime;
 								return mh;
 							}
 						}

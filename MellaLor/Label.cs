@@ -24,16 +24,16 @@ namespace MellaLor
         /// </summary>
         internal virtual void Serialize(MemoryStream mstream)
         {
-            mstream.Add(((UInt16)Index).ToBytes());
-            byte[] myBytes = new byte[LabelSize];
+            mstream.Add(Index.ToBytes());
+            byte[] text = new byte[LabelSize];
             // Null or empty text is sent as 16 zero bytes. Longer text is cut to 16 characters,
             // and shorter text is padded with zeros.
             if (!string.IsNullOrEmpty(Value))
             {
                 int length = Value.Length > LabelSize ? LabelSize : Value.Length;
-                Value.Substring(0, length).ToBytes().CopyTo(myBytes, 0);
+                Value.Substring(0, length).ToBytes().CopyTo(text, 0);
             }
-            mstream.Add(myBytes);
+            mstream.Add(text);
         }
 
         internal virtual void Deserialize(MemoryStream mstream)

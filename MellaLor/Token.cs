@@ -20,7 +20,7 @@ namespace MellaLor
 
         public virtual void Serialize(MemoryStream mstream)
         {
-            mstream.Add(((UInt32)Value).TokenToBytes());
+            mstream.Add(Value.TokenToBytes());
         }
 
         public void Deserialize(MemoryStream mstream)
