@@ -35,7 +35,7 @@ namespace DraneVo.Forms
 
         /// <summary>
         /// Sets the row colour for the loaded image. With no image every row is white. A matching
-        /// hardware ID gives salmon when checked and awaiting a response, light blue when checked,
+        /// hardware ID gives salmon when checked and updating, light blue when checked,
         /// and light green when unchecked. Any other device is grey.
         /// </summary>
         private void ColorItem(ListViewItem item)
@@ -365,21 +365,21 @@ namespace DraneVo.Forms
             if (CtrlDevList.CheckedItems != null && CtrlDevList.CheckedItems.Count > 0)
             {
                 // Show the options that are valid for any of the checked items
-                bool ena_rst = false;
-                bool ena_srt = false;
+                bool ena_running = false;
+                bool ena_start = false;
                 foreach(ListViewItem item in CtrlDevList.CheckedItems)
                 {
                     TargetDevice dev = (item.Tag as TargetDevice);
-                    // Start needs an identified device that reports a firmware date.
-                    if (!ena_srt) ena_srt = (dev.status == TargetDevice.Status.kStatusBoot) && (dev.fw_date_raw != 0xFFFF);
-                    // Identify, reboot and properties need a device in boot mode.
-                    if (!ena_rst) ena_rst = dev.status == TargetDevice.Status.kStatusRuning;    
+                    // Start needs a device in its bootloader that reports a firmware date.
+                    if (!ena_start) ena_start = (dev.status == TargetDevice.Status.kStatusBoot) && (dev.fw_date_raw != 0xFFFF);
+                    // Identify, reboot and properties need a device whose firmware runs.
+                    if (!ena_running) ena_running = dev.status == TargetDevice.Status.kStatusRuning;    
                 }
 
-                startToolStripMenuItem.Visible = ena_srt;
-                identifyToolStripMenuItem.Visible = ena_rst;
-                rebootToolStripMenuItem.Visible = ena_rst;
-                propertiesToolStripMenuItem.Visible = ena_rst;
+                startToolStripMenuItem.Visible = ena_start;
+                identifyToolStripMenuItem.Visible = ena_running;
+                rebootToolStripMenuItem.Visible = ena_running;
+                propertiesToolStripMenuItem.Visible = ena_running;
             }
             else if (CtrlDevList.SelectedItems != null && CtrlDevList.SelectedItems.Count > 0)
             {

@@ -118,15 +118,14 @@ namespace DraneVo.Forms {
 				if(worker != null && worker.IsAlive)
 					return;
 				Dictionary<string,object> attr = (Dictionary<string,object>)grid.Rows[e.RowIndex].Tag;
-				int si = 0;
-				object vo = grid.Rows[e.RowIndex].Cells[1].Value;
-				string v = (string)vo;
+				int number = 0;
+				string text = (string)grid.Rows[e.RowIndex].Cells[1].Value;
 				if(grid.Columns[e.ColumnIndex] == grid.Columns["Set"]) { //Set
 					// Only Int32 values are sent, as decimal strings. Anything else shows an
 					// error.
-					if(!String.IsNullOrEmpty(v) && Int32.TryParse(v.ToString(), out si)) {
+					if(!String.IsNullOrEmpty(text) && Int32.TryParse(text, out number)) {
 						attr["transaction"] = "set";
-						attr["value"] = si.ToString();
+						attr["value"] = number.ToString();
 						(worker = new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, new List<Dictionary<string,object>>{ attr })))).Start();
 					} else
 						MessageBox.Show("Invalid value!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -135,8 +134,8 @@ namespace DraneVo.Forms {
 					(worker = new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, new List<Dictionary<string,object>>{ attr })))).Start();
 				} else if((string)attr["type"] == "cmd") {
 					attr["transaction"] = "invoke";
-					if(!String.IsNullOrEmpty(v)) {
-						attr["value"] = v;
+					if(!String.IsNullOrEmpty(text)) {
+						attr["value"] = text;
 						(worker = new Thread(new ThreadStart(()=> inter.DiagTargetAttrs(device, new List<Dictionary<string,object>>{ attr })))).Start();
 					} else
 						MessageBox.Show("Invalid value!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -145,28 +144,28 @@ namespace DraneVo.Forms {
 		}
 
 		public void DiagUpdateAttr(Dictionary<string,object> attr) {
-			DataGridViewRow j = null;
+			DataGridViewRow row = null;
 			foreach(DataGridViewRow r in CtrlProprList.Rows) {
-				if(r.Tag == attr) { j = r; break; }
+				if(r.Tag == attr) { row = r; break; }
 			}
 			foreach(DataGridViewRow r in CtrlCmdList.Rows) {
-				if(r.Tag == attr) { j = r; break; }
+				if(r.Tag == attr) { row = r; break; }
 			}
-			if(j == null) return;
+			if(row == null) return;
 
 			DD.Type ctype = (DD.Type)attr["resp"];
 			if(attr["transaction"].ToString() == "get") { //'get' results
 				// Every 'get' result locks the cell first. Only an acknowledged (integer) result on a settable
 				// attribute unlocks it.
-				j.Cells[1].ReadOnly = true; //Reset this
+				row.Cells[1].ReadOnly = true; //Reset this
 				if(ctype == DD.Type.kDebugTypeAck) { //Signed INTEGER
-					j.Cells[1].ReadOnly = !attr.ContainsKey("reqset");
-					j.Cells[1].Value = attr["value"];
+					row.Cells[1].ReadOnly = !attr.ContainsKey("reqset");
+					row.Cells[1].Value = attr["value"];
 				} else if(ctype == DD.Type.kDebugTypeUnsupported) //Unsupported
-					j.Cells[1].Value = "-unsupported-";
+					row.Cells[1].Value = "-unsupported-";
 				else //Failed, probably
-					j.Cells[1].Value = "-failed-";
-			} else if(attr["transaction"].ToString() == "invoke" && !j.Cells[1].ReadOnly) { //'invoke' results
+					row.Cells[1].Value = "-failed-";
+			} else if(attr["transaction"].ToString() == "invoke" && !row.Cells[1].ReadOnly) { //'invoke' results
 				// Reached only for commands with an editable parameter cell. "refresh" rereads all
 				// attributes.
 				if(attr.ContainsKey("refresh")) UpdateAllAttrs();

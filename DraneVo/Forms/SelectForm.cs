@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using SynoTro.Prototype;
 
 namespace DraneVo.Forms
 {
@@ -34,30 +35,30 @@ namespace DraneVo.Forms
 
             if (CtrlChkPanel.Checked)
             {
-                target_list.Add(1, new KeyValuePair<int, int>((int)CtrlNumPanelStart.Value, (int)CtrlNumPanelStop.Value));
+                target_list.Add((int)TargetDevice.Target.kTargetHost, new KeyValuePair<int, int>((int)CtrlNumPanelStart.Value, (int)CtrlNumPanelStop.Value));
             }
 
             if (CtrlChkScu.Checked)
             {
-                target_list.Add(2, new KeyValuePair<int, int>((int)CtrlNumScuStart.Value, (int)CtrlNumScuStop.Value));
+                target_list.Add((int)TargetDevice.Target.kTargetScu, new KeyValuePair<int, int>((int)CtrlNumScuStart.Value, (int)CtrlNumScuStop.Value));
             }
 
             if (CtrlChkVsb.Checked)
             {
-                target_list.Add(3, new KeyValuePair<int, int>((int)CtrlNumVsbStart.Value, (int)CtrlNumVsbStop.Value));
+                target_list.Add((int)TargetDevice.Target.kTargetVsb, new KeyValuePair<int, int>((int)CtrlNumVsbStart.Value, (int)CtrlNumVsbStop.Value));
             }
 
             if (CtrlChkTerminal.Checked)
             {
-                target_list.Add(4, new KeyValuePair<int, int>((int)CtrlNumTrmStart.Value, (int)CtrlNumTrmStop.Value));
+                target_list.Add((int)TargetDevice.Target.kTargetTerminal, new KeyValuePair<int, int>((int)CtrlNumTrmStart.Value, (int)CtrlNumTrmStop.Value));
             }
             
 
             if (CtrlChkDac.Checked)
             {
-                // The converter range goes under key 7, not 5; keys are kind codes, not positions.
+                // The converter range goes under kTargetDac (7), not 5; keys are kind codes, not positions.
                 // Its spin boxes allow 1 to 1999, as the terminal ones do; the others stop at 255.
-                target_list.Add(7, new KeyValuePair<int, int>((int)CtrlNumDacStart.Value, (int)CtrlNumDacStop.Value));
+                target_list.Add((int)TargetDevice.Target.kTargetDac, new KeyValuePair<int, int>((int)CtrlNumDacStart.Value, (int)CtrlNumDacStop.Value));
             }
 
 

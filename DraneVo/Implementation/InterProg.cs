@@ -82,7 +82,6 @@ namespace DraneVo.Implementation
             DeviceAdvert = new Advert();
             DeviceAdvert.UseAddr = use_main;
             DeviceAdvert.UseAdv = use_page;
-            DeviceAdvert.Rows = new List<string>();
             DeviceAdvert.Rows = advert.ToList();
         }
 
@@ -93,7 +92,6 @@ namespace DraneVo.Implementation
                 DeviceAdvert = new Advert();
                 DeviceAdvert.UseAddr = use_main;
                 DeviceAdvert.UseAdv = use_page;
-                DeviceAdvert.Rows = new List<string>();
                 DeviceAdvert.Rows = advert.ToList();
                 return true;
             }
@@ -105,7 +103,6 @@ namespace DraneVo.Implementation
             DeviceAdvert = new Advert();
             DeviceAdvert.UseAddr = use_main;
             DeviceAdvert.UseAdv = use_page;
-            DeviceAdvert.Rows = new List<string>();
             DeviceAdvert.Rows = advert.ToList();
             return intercom.SetAdvert(use_main, use_page, advert);
         }
@@ -141,7 +138,6 @@ namespace DraneVo.Implementation
                     DeviceAdvert = new Advert();
                     DeviceAdvert.UseAddr = use_addr;
                     DeviceAdvert.UseAdv = use_adv;
-                    DeviceAdvert.Rows = new List<string>();
                     DeviceAdvert.Rows = rows.ToList();
 
                     my_block.Adv = DeviceAdvert;
@@ -427,8 +423,7 @@ namespace DraneVo.Implementation
                         block[5 + i] = (byte)(arr[1 + i] - 0x79);
                     arr = block;
                 }
-                MemoryStream MyMemoryStream = new MemoryStream(arr);
-                if (MyMemoryStream.Length < 196)
+                if (arr.Length < 196)
                     throw new Exception();
 
                 bloc = new Bloc();
@@ -437,7 +432,7 @@ namespace DraneVo.Implementation
 
                 int del_len = 5; //delta for file header
                 int len = 35;
-                long ln = MyMemoryStream.Length;
+                long ln = arr.Length;
                 const int blc_len = 32;
                 do
                 {
@@ -459,48 +454,48 @@ namespace DraneVo.Implementation
                     len += del_len;
                     for (int i = 1; i <= imax; i++)
                     {
-                        int k = (arr[len++] << 8) + arr[len++];
+                        int apt = (arr[len++] << 8) + arr[len++];
                         for (int j = 0; j < 16; j++)
                         {
                             s[j] = arr[len++];
                         }
-                        string der = ObjectExtension.Utf8Encoding.GetString(s);
-                        int index2 = der.IndexOf('\0');
-                        if (index2 >= 0)
+                        string name = ObjectExtension.Utf8Encoding.GetString(s);
+                        int end = name.IndexOf('\0');
+                        if (end >= 0)
                         {
-                            der = der.Substring(0, index2);
+                            name = name.Substring(0, end);
                         }
-                        string smallder = der.Substring(0, Math.Min(12, der.Length));
+                        string shortName = name.Substring(0, Math.Min(12, name.Length));
 
-                        index2 = (smallder.Length > 0 && smallder[smallder.Length - 1] == ' ') ? smallder.Length - 1 : -1;
-                        for (; index2 > 0; index2--)
+                        end = (shortName.Length > 0 && shortName[shortName.Length - 1] == ' ') ? shortName.Length - 1 : -1;
+                        for (; end > 0; end--)
                         {
-                            if (smallder[index2 - 1] != ' ')
+                            if (shortName[end - 1] != ' ')
                             {
                                 break;
                             }
                         }
-                        if (index2 >= 0)
-                            smallder = der.Substring(0, index2);
+                        if (end >= 0)
+                            shortName = name.Substring(0, end);
 
-                        bloc.Locs.Add(new Locatar() { Apt = (ushort)k, Name = smallder.Substring(0) });
+                        bloc.Locs.Add(new Locatar() { Apt = (ushort)apt, Name = shortName });
                     }
                 }
 
                 len = 0x1340;
                 len += del_len;
-                int ln1 = arr[len++];
-                ln1 += (arr[len++] << 8);
-                ln1 = (ln1 - 4930) / 3;
-                if (ln1 > 1000)
-                    ln1 = 0;
-                for (int i = 1; i <= ln1; i++)
+                int tokens = arr[len++];
+                tokens += (arr[len++] << 8);
+                tokens = (tokens - 4930) / 3;
+                if (tokens > 1000)
+                    tokens = 0;
+                for (int i = 1; i <= tokens; i++)
                 {
                     TokenId tag = new TokenId();
-                    int asc = arr[len++] << 16;
-                    asc += arr[len++] << 8;
-                    asc += arr[len++];
-                    tag.Value = (uint)asc;
+                    int value = arr[len++] << 16;
+                    value += arr[len++] << 8;
+                    value += arr[len++];
+                    tag.Value = (uint)value;
 
                     bloc.Tokens.Add(tag);
                 }
