@@ -551,7 +551,7 @@ namespace MellaLor
         {
             if (device_target != null)
             {
-                // Shown as timed out while the ping is in progress. A reply replaces this status.
+                // Shown as failed while the ping is in progress. A reply replaces this status.
                 device_target.status = TargetDevice.Status.kStatusFailed;
                 serialNotification.DiagUpdateTarget(device_target);
             }
@@ -566,7 +566,7 @@ namespace MellaLor
             // The first ping uses the debug protocol to find running firmware. If there is no
             // reply, the code below tries the bootloader flash ping.
             msg.SetRawCan (id, DebugData.BuildMsg(target, DebugData.Type.kDebugTypeGet, DebugData.Ctrl.kDebugCtrlPing, 0, null));
-            MessageDiag rsp = (MessageDiag)SendAckedMessageAndWaitReply (msg, MessageType.Diag, 500);
+            MessageDiag rsp = (MessageDiag)SendAckedMessageAndWaitReply (msg, MessageType.Diag, CanCmdTimeout);
 
             if (rsp != null)
             {
@@ -604,7 +604,7 @@ namespace MellaLor
                 
                 msg_flash.SetRawCan (id, FlashData.MakePing((int)target));
                 
-                MessageDiag rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, 500);
+                MessageDiag rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, CanCmdTimeout);
                 
                 if (rsp_flash != null)
                 {
@@ -661,7 +661,7 @@ namespace MellaLor
                 
                 msg_flash.SetRawCan (0, FlashData.MakeBoot(0));
 
-                MessageDiag rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, 500);
+                MessageDiag rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, CanCmdTimeout);
                 
                 if (rsp_flash != null)
                 {
@@ -763,7 +763,7 @@ namespace MellaLor
                 MessageDiag msg_update = new MessageDiag (MessageDiag.DiagType.RawCan);
                 msg_update.SetRawCan (device.addr, FlashData.MakeUpdate((int)device.target, hex.HwId));
                 
-                MessageDiag rsp_update = (MessageDiag)SendAckedMessageAndWaitReply (msg_update, MessageType.Diag, 500);
+                MessageDiag rsp_update = (MessageDiag)SendAckedMessageAndWaitReply (msg_update, MessageType.Diag, CanCmdTimeout);
                 
                 if (rsp_update != null)
                 {
@@ -788,8 +788,8 @@ namespace MellaLor
             // Round the image size up to whole 64-byte flash sectors, then drop the sectors below
             // the start address. Example: Size 1000, StartAddr 128 gives 16 sectors, sector 2 as
             // the first, and 14 to send.
-            int remaining_packets = (hex.Code.Size + 64 - 1) / 64;
-            int flash_sector = hex.Code.StartAddr / 64;
+            int remaining_packets = (hex.Code.Size + HexUpdate.DefaultSectorSize - 1) / HexUpdate.DefaultSectorSize;
+            int flash_sector = hex.Code.StartAddr / HexUpdate.DefaultSectorSize;
             remaining_packets -= flash_sector;
 
             int restarts = 0;
@@ -815,14 +815,14 @@ namespace MellaLor
                 if (send_packets > 3)
                     send_packets = 3;
 
-                int offset = (flash_sector + flash_packets) * 64;
+                int offset = (flash_sector + flash_packets) * HexUpdate.DefaultSectorSize;
 
                 // copy memory sector to temporary buffer
-                Array.Copy (hex.Code.Flash, offset, temp_buff, 0, send_packets * 64);
+                Array.Copy (hex.Code.Flash, offset, temp_buff, 0, send_packets * HexUpdate.DefaultSectorSize);
 
                 // add a data message
                 MessageDiag msg_data = new MessageDiag (MessageDiag.DiagType.RawCan);
-                msg_data.SetFlashSector((byte)0, flash_sector + flash_packets, send_packets * 64, temp_buff);
+                msg_data.SetFlashSector(0, flash_sector + flash_packets, send_packets * HexUpdate.DefaultSectorSize, temp_buff);
                 
                 MessageDiag rsp_data = (MessageDiag)SendAckedMessageAndWaitReply(msg_data, MessageType.Diag, 2000);
                 
@@ -860,7 +860,7 @@ namespace MellaLor
 
             // The CRC covers exactly the sent range, from the first sent sector for
             // remaining_packets * 64 bytes. Each device compares it with what it has written.
-            UInt16 i_crc = hex.Code.Flash.Crc16 (flash_sector * 64, remaining_packets * 64);
+            UInt16 i_crc = hex.Code.Flash.Crc16 (flash_sector * HexUpdate.DefaultSectorSize, remaining_packets * HexUpdate.DefaultSectorSize);
             
             i = 0;
             total_steps = list.Count * 2;
@@ -875,11 +875,11 @@ namespace MellaLor
                 MessageDiag msg_check = new MessageDiag (MessageDiag.DiagType.RawCan);
                 msg_check.SetRawCan (device.addr, FlashData.MakeCheck((int)device.target, i_crc));
                 
-                // Timeout is the status when no reply comes. Any reply replaces it with Finish or
-                // ChecksumInvalid.
+                // Failed is the status when no reply comes. Any reply replaces it with Success or
+                // CrcFail.
                 device.status = TargetDevice.Status.kStatusFailed;
 
-                MessageDiag rsp_check = (MessageDiag)SendAckedMessageAndWaitReply (msg_check, MessageType.Diag, 500);
+                MessageDiag rsp_check = (MessageDiag)SendAckedMessageAndWaitReply (msg_check, MessageType.Diag, CanCmdTimeout);
                 
                 if (rsp_check != null)
                 {
@@ -947,19 +947,19 @@ namespace MellaLor
             MessageDiag msg_flash = new MessageDiag (MessageDiag.DiagType.RawCan);
             msg_flash.SetRawCan (device.addr, FlashData.MakeBoot((int)device.target));
             
-            MessageDiag rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, 500);
+            MessageDiag rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, CanCmdTimeout);
             
             // retry 2-times if no response
             if (rsp_flash == null)
             {
                 msg_flash.NextSeq();
-                rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, 500);
+                rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, CanCmdTimeout);
             }
             
             if (rsp_flash == null)
             {
                 msg_flash.NextSeq();
-                rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, 500);
+                rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, CanCmdTimeout);
             }
 
             FlashData flash = new FlashData ();
@@ -997,11 +997,11 @@ namespace MellaLor
             
             FlashData flash = new FlashData ();
 
-            // Timeout stays as the status unless the device acknowledges the run command.
+            // Failed stays as the status unless the device acknowledges the run command.
             device.status = TargetDevice.Status.kStatusFailed;
             serialNotification.DiagUpdateTarget(device);
 
-            MessageDiag rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, 500);
+            MessageDiag rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, CanCmdTimeout);
             
             if (rsp_flash != null)
             {
@@ -1085,7 +1085,6 @@ namespace MellaLor
 
         private void DiagWriteAttr(Dictionary<string, object> attrs, out byte[] payload)
         {
-            payload = null;
             // Five bytes cover one optional extended ctrl byte plus up to four value bytes. A
             // value that fails to parse leaves the bytes zero.
             payload = new byte[5];
@@ -1208,7 +1207,7 @@ namespace MellaLor
            
             msg_flash.SetRawCan (device.addr, DebugData.BuildMsg(device.target, type, ctrl, ctrl_ex_offset, payload));
 
-            MessageDiag rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, 500);
+            MessageDiag rsp_flash = (MessageDiag)SendAckedMessageAndWaitReply (msg_flash, MessageType.Diag, CanCmdTimeout);
             
             if (rsp_flash != null)
             {
@@ -1237,7 +1236,7 @@ namespace MellaLor
             else
                 device.status = TargetDevice.Status.kStatusFailed;
 
-            // A status of Unsupported or Unknown is shown once and then reset to Firmware, so the
+            // A status of Unsupported or Unknown is shown once and then reset to Runing, so the
             // device stays usable in the list.
             if (device.status != TargetDevice.Status.kStatusFailed &&
                 device.status != TargetDevice.Status.kStatusRuning)
